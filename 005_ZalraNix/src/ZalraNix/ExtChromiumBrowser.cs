@@ -1,0 +1,33 @@
+using CefSharp.WinForms;
+using System;
+using CefSharp;
+using CefSharp.Enums;
+namespace ZalraNix
+{
+    public class ExtChromiumBrowser : ChromiumWebBrowser
+    {
+
+        public event EventHandler<NewWindowEventArgs> StartNewWindow;
+
+        public byte[] PostData { get; set; }
+        public ExtChromiumBrowser(string address, IRequestContext requestContext = null) : base(address, null)
+        {
+
+        }
+
+
+        public void OnNewWindow(NewWindowEventArgs e)
+        {
+            if (StartNewWindow != null) StartNewWindow(this, e);
+        }
+
+        public void ClearHandlers()
+        {
+            LifeSpanHandler = null;
+            DownloadHandler = null;
+            MenuHandler = null;
+
+            KeyboardHandler = null;
+        }
+    }
+}

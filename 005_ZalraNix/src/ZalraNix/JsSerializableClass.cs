@@ -1,0 +1,7 @@
+namespace ZalraNix
+{
+    public class JsSerializableClass
+    {
+        public string Value { get; set; }
+    }
+}
