@@ -196,6 +196,134 @@ namespace LorvoNo
         [DispId(249)]
         [return: MarshalAs(UnmanagedType.Struct)]
         object ZAZLEDSound_Status([In, MarshalAs(UnmanagedType.Struct)] ref object spRed, [In, MarshalAs(UnmanagedType.Struct)] ref object spGreen, [In, MarshalAs(UnmanagedType.Struct)] ref object spSound );
+
+        /// <summary>
+        /// The properties below are the ones AxFingerX uses. Their place in the vtable is unknown (only
+        /// tlbimp of the control's type library can give it), so they are appended after the members
+        /// above; calls through the vtable may reach the wrong member until the real order is known.
+        /// </summary>
+        [DispId(201)]
+        bool Visible { get; set; }
+
+        [DispId(202)]
+        bool AutoScroll { get; set; }
+
+        [DispId(203)]
+        bool AutoSize { get; set; }
+
+        [DispId(204)]
+        TxActiveFormBorderStyle AxBorderStyle { get; set; }
+
+        [DispId(-518)]
+        string Caption { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(-501)]
+        uint Color { get; set; }
+
+        [DispId(205)]
+        bool KeyPreview { get; set; }
+
+        [DispId(206)]
+        int PixelsPerInch { get; set; }
+
+        [DispId(207)]
+        TxPrintScale PrintScale { get; set; }
+
+        [DispId(208)]
+        bool Scaled { get; set; }
+
+        [DispId(209)]
+        bool Active { get; }
+
+        [DispId(210)]
+        bool DropTarget { get; set; }
+
+        [DispId(211)]
+        string HelpFile { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(212)]
+        TxPopupMode PopupMode { get; set; }
+
+        [DispId(213)]
+        bool ScreenSnap { get; set; }
+
+        [DispId(214)]
+        int SnapBuffer { get; set; }
+
+        [DispId(215)]
+        bool DockSite { get; set; }
+
+        [DispId(216)]
+        bool DoubleBuffered { get; set; }
+
+        [DispId(217)]
+        bool AlignDisabled { get; }
+
+        [DispId(218)]
+        bool MouseInClient { get; }
+
+        [DispId(219)]
+        int VisibleDockClientCount { get; }
+
+        [DispId(220)]
+        bool UseDockManager { get; set; }
+
+        [DispId(-514)]
+        bool Enabled { get; set; }
+
+        [DispId(221)]
+        int ExplicitLeft { get; }
+
+        [DispId(222)]
+        int ExplicitTop { get; }
+
+        [DispId(223)]
+        int ExplicitWidth { get; }
+
+        [DispId(224)]
+        int ExplicitHeight { get; }
+
+        [DispId(225)]
+        bool AlignWithMargins { get; set; }
+
+        [DispId(227)]
+        object ErrorCode { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(228)]
+        object Msg { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(229)]
+        object FingerCode { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(232)]
+        int DeviceType { get; set; }
+
+        [DispId(234)]
+        object Break { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(237)]
+        object CharLen { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(239)]
+        object SearchID { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(240)]
+        object spDeviceType { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(244)]
+        object spComPort { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(245)]
+        object spBaudRate { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(246)]
+        object BuffNumber { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(247)]
+        object TimeOut { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(248)]
+        object MoudleBuffer { [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] set; }
     }
 
 }
