@@ -1,7 +1,6 @@
 using CefSharp.WinForms;
 using System;
 using CefSharp;
-using CefSharp.Enums;
 namespace ZalraNix
 {
     public class ExtChromiumBrowser : ChromiumWebBrowser

@@ -2,12 +2,12 @@ using CefSharp;
 using ZalraNix.Helper;
 using DalriZa;
 using System;
+using frmInstallConfig = AutoUpgrade.frmInstallConfig;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
-using LanteTix.DbHelper;
 
 namespace ZalraNix
 {

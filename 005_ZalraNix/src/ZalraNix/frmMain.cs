@@ -1,11 +1,10 @@
 using CefSharp;
 using CefSharp.WinForms;
-using LanteTix.DbHelper;
-using LanteTix.Model;
 using ZalraNix.Helper;
 using DalriZa;
 using Newtonsoft.Json.Linq;
 using System;
+using frmInstallConfig = AutoUpgrade.frmInstallConfig;
 using System.ComponentModel;
 using System.Data.SQLite;
 using System.Diagnostics;

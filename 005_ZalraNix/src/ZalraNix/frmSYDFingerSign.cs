@@ -10,7 +10,6 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using LorvoNoCtrl;
 
 
 namespace ZalraNix

@@ -13,7 +13,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using LorvoNoCtrl;
 
 namespace ZalraNix
 {

@@ -1,0 +1,5 @@
+// Stand-in for TwainDotNet: surface only, see README.
+namespace TwainDotNet
+{
+    public class Twain { }
+}
