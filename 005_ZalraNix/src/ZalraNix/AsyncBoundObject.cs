@@ -249,6 +249,7 @@ namespace ZalraNix
                     frmFingerSign.TypeID = Type;
                     frmFingerSign.StartPosition = FormStartPosition.CenterScreen;
                     frmFingerSign.ShowDialog();
+                    UserId = frmFingerSign.UserId.ToString();
                 }
                 else if (FingerType == 3)
                 {
@@ -256,6 +257,7 @@ namespace ZalraNix
                     frm.TypeID = Type;
                     frm.StartPosition = FormStartPosition.CenterScreen;
                     frm.ShowDialog();
+                    UserId = frm.UserId.ToString();
                 }
                 else if (FingerType == 4)
                 {
@@ -263,6 +265,7 @@ namespace ZalraNix
                     frm.TypeID = Type;
                     frm.StartPosition = FormStartPosition.CenterScreen;
                     frm.ShowDialog();
+                    UserId = frm.UserId.ToString();
                 }
             });
             return UserId;
@@ -298,10 +301,18 @@ namespace ZalraNix
                     frmFingerSign frmFingerSign = new frmFingerSign();
                     frmFingerSign.StartPosition = FormStartPosition.CenterScreen;
                     frmFingerSign.ShowDialog();
+                    IsCheck = frmFingerSign.IsCheck;
                 }
                 else if (FingerType == 3)
                 {
                     var frm = new frmNewZAFingerSign();
+                    frm.StartPosition = FormStartPosition.CenterScreen;
+                    frm.ShowDialog();
+                    IsCheck = frm.IsCheck;
+                }
+                else if (FingerType == 4)
+                {
+                    var frm = new frmYKFingerSign2();
                     frm.StartPosition = FormStartPosition.CenterScreen;
                     frm.ShowDialog();
                     IsCheck = frm.IsCheck;

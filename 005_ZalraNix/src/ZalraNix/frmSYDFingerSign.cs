@@ -72,7 +72,7 @@ namespace ZalraNix
                 }
                 string filepath = path + DateTime.Now.ToString("yyyyMMddHHmmss")+BzNumber.GenerateRandom(8)+ ".bmp";
               m.pimg=  BzSHYFinger.FU_GetImage(filepath);
-                m.img = Image.FromFile(filepath);
+                m.img = Image.FromFile(Path.GetFullPath(filepath));
                 return m;
             });
         }

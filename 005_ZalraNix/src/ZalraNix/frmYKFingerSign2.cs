@@ -147,6 +147,7 @@ namespace ZalraNix
                     BitmapFormat.GetBitmap(FPBuffer, mfpWidth, mfpHeight, ref ms);
                     Bitmap bmp = new Bitmap(ms);
                      m.img = bmp;
+                    m.pimg = Convert.ToBase64String(CapTmp, 0, cbCapTmp);
                     IsSuccess = true;
                     break;
                 }
@@ -265,6 +266,7 @@ namespace ZalraNix
                 }
                 if (isMatch)
                 {
+                    IsCheck = true;
                     Close();
                 }
                 else

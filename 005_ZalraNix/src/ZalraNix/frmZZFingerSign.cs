@@ -101,6 +101,7 @@ namespace ZalraNix
                 }
                 if (isMatch)
                 {
+                    IsCheck = true;
                     Close();
                 }
                 else
