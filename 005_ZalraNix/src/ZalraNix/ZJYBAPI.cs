@@ -85,8 +85,9 @@ namespace ZalraNix
             byte[] sign = new byte[75];
             // The signature covers the Encoding.Default bytes of postData with timestamp "0",
             // while the body is sent as UTF-8. The two byte sequences differ whenever postData has
-            // non-ASCII text.
-            ZJYBAPI.ZJ_Hmac_SM3(Encoding.Default.GetBytes(InstKey), Encoding.Default.GetBytes(InstSecret), Encoding.Default.GetBytes("0"), Encoding.Default.GetBytes(postData), sign);
+            // non-ASCII text. The library reads C strings, so each one carries its "\0" (under Mono
+            // a byte[] is not followed by a zero byte).
+            ZJYBAPI.ZJ_Hmac_SM3(Encoding.Default.GetBytes(InstKey + "\0"), Encoding.Default.GetBytes(InstSecret + "\0"), Encoding.Default.GetBytes("0\0"), Encoding.Default.GetBytes(postData + "\0"), sign);
 
             // An ApplyCode that GetUrl does not know maps to "", so the request posts to the bare
             // ApiUrl root.
@@ -264,7 +265,7 @@ namespace ZalraNix
                     .AddJProperty("deviceType", ""));
             // Both the URL and the request JSON are passed as Encoding.Default bytes, so the
             // Chinese officeName is encoded with the system ANSI code page.
-            ZJYBAPI.NationEcTrans(Encoding.Default.GetBytes(NationEcTranUrl), Encoding.Default.GetBytes(inData.ToString()), OutData);
+            ZJYBAPI.NationEcTrans(Encoding.Default.GetBytes(NationEcTranUrl + "\0"), Encoding.Default.GetBytes(inData.ToString() + "\0"), OutData);
             string outInfo = Encoding.Default.GetString(OutData).TrimEnd();
             BzLog.Info(outInfo);
             return JObject.Parse(outInfo);
@@ -276,7 +277,7 @@ namespace ZalraNix
             byte[] OutData = new byte[3000];
             // The return code of the native read is not checked. A failed read shows up only when
             // JObject.Parse fails on the buffer contents.
-            ZJYBAPI.ZJ_ReadCardInfo_NoPin(Encoding.Default.GetBytes(reader_type), OutData);
+            ZJYBAPI.ZJ_ReadCardInfo_NoPin(Encoding.Default.GetBytes(reader_type + "\0"), OutData);
             string outInfo = Encoding.Default.GetString(OutData).TrimEnd();
 
             BzLog.Info(outInfo);
