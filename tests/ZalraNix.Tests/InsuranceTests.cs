@@ -24,7 +24,7 @@ public class InsuranceTests : IDisposable
         savedConfig = File.Exists(ConfigFile) ? File.ReadAllText(ConfigFile) : null;
         ybUrl = new Uri(server.BaseUrl).Authority;
         SetYBUrl(ybUrl);
-        IntPtr handle = form.Handle;
+        _ = form.Handle;
         boundAsync.openform += act => form.Invoke(new MethodInvoker(() => act()));   // as frmMain.OpenForm
     }
 
