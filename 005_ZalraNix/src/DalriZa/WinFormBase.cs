@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 
 using System.Windows.Forms;
@@ -24,7 +25,7 @@ namespace DalriZa
                 HeaderText = HeaderText,
                 DataPropertyName = DataPropertyName,
                 Name = DataPropertyName,
-                Width = Width,
+                Width = Math.Max(Width, 5), // Mono refuses a width under MinimumWidth (5); .NET raises it to 5
                 ReadOnly = ColReadOnly,
                 Frozen= IsFrozen ,
             };
