@@ -353,7 +353,8 @@ namespace ZalraNix
             IsOpenCanmera = false;
             BtnCamara.Enabled = false;
             PicVideo.Image = null;
-            var filepath = Application.StartupPath + "\\SCANFILE\\";
+            // Image.Save goes to native GDI+, which under Mono takes "/" only, so the folder is joined with the platform separator.
+            var filepath = System.IO.Path.Combine(Application.StartupPath, "SCANFILE") + System.IO.Path.DirectorySeparatorChar;
             if (!System.IO.Directory.Exists(filepath))
             {
                 System.IO.Directory.CreateDirectory(filepath);
