@@ -465,7 +465,8 @@ namespace ZalraNix
             string rstr = "";
             String savePath = ZalraNix.Helper.BzFile.GetTempFile(ZalraNix.Helper.BzFile.RootPath, "SCANFILE", "xx.jpg");
 
-            Image image = Image.FromStream(HttpSend.GetStream(ImageUrl));
+            Stream stream = HttpSend.GetStream(ImageUrl);
+            Image image = Image.FromStream(stream);
             if (image.Width > image.Height)
             {
                 image = BzPic.RotateImg(image, 90);
@@ -480,6 +481,7 @@ namespace ZalraNix
             }
             image.Save(savePath);
             image.Dispose();
+            stream.Dispose(); // 释放下载连接：不关闭时同一服务器只有两个连接，之后的下载超时
             Grid.LoadFromStr(rstr);
             Grid.ControlByName("PictureBox1").AsPictureBox.LoadFromFile(savePath);
             Grid.Print(true);
@@ -492,7 +494,8 @@ namespace ZalraNix
             string rstr = "";
             String savePath = ZalraNix.Helper.BzFile.GetTempFile(ZalraNix.Helper.BzFile.RootPath, "SCANFILE", "xx.jpg");
 
-            Image image = Image.FromStream(HttpSend.GetStream(ImageUrl));
+            Stream stream = HttpSend.GetStream(ImageUrl);
+            Image image = Image.FromStream(stream);
             if (image.Width > image.Height)
             {
                 image = BzPic.RotateImg(image, 90);
@@ -507,6 +510,7 @@ namespace ZalraNix
             }
             image.Save(savePath);
             image.Dispose();
+            stream.Dispose(); // 释放下载连接：不关闭时同一服务器只有两个连接，之后的下载超时
             Grid.LoadFromStr(rstr);
             Grid.ControlByName("PictureBox1").AsPictureBox.LoadFromFile(savePath);
             if (!string.IsNullOrEmpty(PrinterName))
