@@ -26,7 +26,7 @@ namespace DalriZa
                 }
                 File.Create(file_path).Close();
             }
-            BzFile.WriteStrToTxtFile(file_path, cfm, FileMode.OpenOrCreate);
+            BzFile.WriteStrToTxtFile(file_path, cfm, FileMode.Create);
            
         }
 

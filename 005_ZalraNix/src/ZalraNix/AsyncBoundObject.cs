@@ -565,7 +565,7 @@ namespace ZalraNix
         public string GetSingle(string sql)
         {
             object Single = DalriZa.BzSQLite.GetSingle(sql);
-            return Single.ToString();
+            return Convert.ToString(Single);
         }
 
         public int ExecuteSql(string sql)
