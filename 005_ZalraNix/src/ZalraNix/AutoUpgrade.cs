@@ -285,7 +285,7 @@ namespace ZalraNix
             //移动文件
             foreach (var file in Directory.GetFiles(sourceDir))
             {
-                var target = Path.Combine(targetDir, file.Substring(file.LastIndexOf("\\") + 1));
+                var target = Path.Combine(targetDir, Path.GetFileName(file));
 
                 if (File.Exists(target))
                 {
@@ -309,7 +309,7 @@ namespace ZalraNix
             {
                 foreach (var subDir in Directory.GetDirectories(sourceDir))
                 {
-                    var target = Path.Combine(targetDir, subDir.Substring(subDir.LastIndexOf("\\") + 1));
+                    var target = Path.Combine(targetDir, Path.GetFileName(subDir));
 
                     if (!Directory.Exists(target))
                     {

@@ -14,7 +14,7 @@ namespace ZalraNix
         private const int Load = 26503;
         private const int Enlarge = 26504;
         private const int Narrow = 26505;
-        private double ZoomSize = 1;
+        private double ZoomSize = JSONHelper.ReadJson(Application.StartupPath + "/Config/SystemConfig.json").Value<double?>("ZoomSize") ?? 1;
         void IContextMenuHandler.OnBeforeContextMenu(IWebBrowser browserControl, IBrowser browser, IFrame Frame, IContextMenuParams parameters, IMenuModel model)
         {
             if (FrameConfig.ShowTool)
