@@ -29,6 +29,7 @@ namespace AutoUpgrade
     //绘制滚动条
     protected override void OnPaint(PaintEventArgs e)
     {
+      if (!ProgressBarRenderer.IsSupported) return;//Mono 下无视觉样式也会调用 OnPaint，进度条由控件自身绘制
       Rectangle rec = ClientRectangle;
       Graphics g = e.Graphics;
       ProgressBarRenderer.DrawHorizontalBar(g, rec);

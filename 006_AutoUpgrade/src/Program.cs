@@ -11,6 +11,7 @@ namespace AutoUpgrade
     {
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
+      Application.ThreadException += (s, e) => { if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort) Application.Exit(); };//与 Windows 一样显示未处理的异常（Mono 默认只输出到控制台并退出）
       Application.Run(new frmAutoUpgrade());
     }
   }
