@@ -9,16 +9,16 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using DalriZa;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalraNix;
 
-/// <summary>The page's calls on boundAsync: the AsyncBoundObject that frmMain.Initbrowser registers.</summary>
+/// <summary>The page's calls on boundAsync: the AsyncBoundObject that frmMain.Initbrowser registers, called through the browser's call line.</summary>
 [Collection("server")]
 public class BridgeTests
 {
     private static frmMain main;
-    private static AsyncBoundObject bound;
 
     public BridgeTests(ServerFixture server)
     {
@@ -26,9 +26,13 @@ public class BridgeTests
         main = new frmMain();
         _ = main.Handle;
         main.Initbrowser();
-        var repository = main.browser.JavascriptObjectRepository;
-        var objects = (IDictionary)repository.GetType().GetField("Objects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(repository);
-        bound = (AsyncBoundObject)objects["boundAsync"];
+    }
+
+    /// <summary>Calls boundAsync.method(args…) as the page does, through the browser's call line.</summary>
+    private static string Page(string method, params object[] args)
+    {
+        string json = JsonConvert.SerializeObject(args);
+        return main.browser.Call("boundAsync." + method + "(" + json.Substring(1, json.Length - 2) + ")");
     }
 
     /// <summary>From inside the next dialog's modal loop, hands the dialog to act.</summary>
@@ -54,23 +58,23 @@ public class BridgeTests
     {
         string json = Path.Combine(Application.StartupPath, "Config", "BridgeTest.json");
         string txt = Path.Combine(Application.StartupPath, "ConfigTxt", "BridgeTest.txt");
-        bound.DeleteJsonConfig("BridgeTest");
-        bound.DeleteConfig("BridgeTest");
+        Page("DeleteJsonConfig", "BridgeTest");
+        Page("DeleteConfig", "BridgeTest");
 
-        Assert.Equal("{}", bound.GetJsonConfig("BridgeTest"));
+        Assert.Equal("{}", Page("GetJsonConfig", "BridgeTest"));
         Assert.True(File.Exists(json));
-        bound.WriteJsonConfig("BridgeTest", "{\"Printer\":\"PDF\",\"Copies\":2}");
-        Assert.Equal(2, JObject.Parse(bound.GetJsonConfig("BridgeTest")).Value<int>("Copies"));
+        Page("WriteJsonConfig", "BridgeTest", "{\"Printer\":\"PDF\",\"Copies\":2}");
+        Assert.Equal(2, JObject.Parse(Page("GetJsonConfig", "BridgeTest")).Value<int>("Copies"));
 
-        Assert.Equal("{}\r\n", bound.GetConfig("BridgeTest"));
+        Assert.Equal("{}\r\n", Page("GetConfig", "BridgeTest"));
         Assert.True(File.Exists(txt));
-        bound.WriteConfig("BridgeTest", "a longer first value");
-        bound.WriteConfig("BridgeTest", "short");
-        Assert.Equal("short\r\n", bound.GetConfig("BridgeTest"));
-        Assert.Contains("BridgeTest.txt", JArray.Parse(bound.GetConfigKeyList()).Values<string>());
+        Page("WriteConfig", "BridgeTest", "a longer first value");
+        Page("WriteConfig", "BridgeTest", "short");
+        Assert.Equal("short\r\n", Page("GetConfig", "BridgeTest"));
+        Assert.Contains("BridgeTest.txt", JArray.Parse(Page("GetConfigKeyList")).Values<string>());
 
-        bound.DeleteJsonConfig("BridgeTest");
-        bound.DeleteConfig("BridgeTest");
+        Page("DeleteJsonConfig", "BridgeTest");
+        Page("DeleteConfig", "BridgeTest");
         Assert.False(File.Exists(json) || File.Exists(txt));
     }
 
@@ -79,10 +83,10 @@ public class BridgeTests
     {
         try
         {
-            bound.LoginIn("pharmacist", "k-pharm-2");
+            Page("LoginIn", "pharmacist", "k-pharm-2");
             Assert.Equal(1, BzAjax.RequestApi<int>("/Retail/User/LoginOut", ""));
 
-            bound.LoginIn("pharmacist", "wrong-key");
+            Page("LoginIn", "pharmacist", "wrong-key");
             string shown = null;
             OnDialog(box =>
             {
@@ -101,19 +105,19 @@ public class BridgeTests
     [Fact]
     public void DatabaseCallsAnswerJsonAndBadSqlReachesThePage()
     {
-        bound.ExecuteSql("DROP TABLE IF EXISTS BridgeGoods");
-        bound.ExecuteSql("CREATE TABLE BridgeGoods (Id INTEGER, Name TEXT)");
-        Assert.Equal(2, bound.ExecuteSql("INSERT INTO BridgeGoods VALUES (1, '阿莫西林'), (2, '布洛芬')"));
+        Page("ExecuteSql", "DROP TABLE IF EXISTS BridgeGoods");
+        Page("ExecuteSql", "CREATE TABLE BridgeGoods (Id INTEGER, Name TEXT)");
+        Assert.Equal("2", Page("ExecuteSql", "INSERT INTO BridgeGoods VALUES (1, '阿莫西林'), (2, '布洛芬')"));
         Assert.True(File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "DB", "PickDb.db")));
 
-        Assert.Equal("[{\"Id\":1,\"Name\":\"阿莫西林\"},{\"Id\":2,\"Name\":\"布洛芬\"}]", bound.GetDataTable("SELECT * FROM BridgeGoods ORDER BY Id"));
-        Assert.Equal("{\"ds\":[{\"Name\":\"布洛芬\"}]}", bound.GetDataSet("SELECT Name FROM BridgeGoods WHERE Id = 2"));
-        Assert.Equal("2", bound.GetSingle("SELECT COUNT(*) FROM BridgeGoods"));
-        Assert.Equal("", bound.GetSingle("SELECT Name FROM BridgeGoods WHERE Id = 3"));
+        Assert.Equal("[{\"Id\":1,\"Name\":\"阿莫西林\"},{\"Id\":2,\"Name\":\"布洛芬\"}]", Page("GetDataTable", "SELECT * FROM BridgeGoods ORDER BY Id"));
+        Assert.Equal("{\"ds\":[{\"Name\":\"布洛芬\"}]}", Page("GetDataSet", "SELECT Name FROM BridgeGoods WHERE Id = 2"));
+        Assert.Equal("2", Page("GetSingle", "SELECT COUNT(*) FROM BridgeGoods"));
+        Assert.Equal("", Page("GetSingle", "SELECT Name FROM BridgeGoods WHERE Id = 3"));
 
-        var error = Assert.Throws<SQLiteException>(() => bound.ExecuteSql("UPDATE NoSuchTable SET x = 1"));
+        var error = Assert.Throws<SQLiteException>(() => Page("ExecuteSql", "UPDATE NoSuchTable SET x = 1"));
         Assert.Contains("no such table: NoSuchTable", error.Message);
-        bound.ExecuteSql("DROP TABLE BridgeGoods");
+        Page("ExecuteSql", "DROP TABLE BridgeGoods");
     }
 
     [Fact]
@@ -133,34 +137,34 @@ public class BridgeTests
     {
         string file = Path.GetTempFileName();
         File.WriteAllBytes(file, new byte[] { 0, 1, 2, 250, 255 });
-        Assert.Equal("AAEC+v8=", bound.GetFile(file));
+        Assert.Equal("AAEC+v8=", Page("GetFile", file));
         File.Delete(file);
     }
 
     [Fact]
     public void StartCmdRunsTheCommandInTheProgramFolderAndReturnsOutputAndErrors()
     {
-        string output = bound.StartCmd("echo 你好 && ls no-such-file");
+        string output = Page("StartCmd", "echo 你好 && ls no-such-file");
         Assert.StartsWith("你好\n", output);
         Assert.Contains("no-such-file", output);
-        Assert.Equal(Application.StartupPath, bound.StartCmd("pwd").Trim());
+        Assert.Equal(Application.StartupPath, Page("StartCmd", "pwd").Trim());
     }
 
     [Fact]
     public void MachineFactsComeFromThisMachine()
     {
-        string id = bound.GetComputerId();
+        string id = Page("GetComputerId");
         Assert.Matches("^[0-9A-F]{16}$", id);
-        Assert.Equal(id, bound.GetComputerId());
+        Assert.Equal(id, Page("GetComputerId"));
 
-        var ip = IPAddress.Parse(bound.GetComputerIp());
+        var ip = IPAddress.Parse(Page("GetComputerIp"));
         Assert.Equal(AddressFamily.InterNetwork, ip.AddressFamily);
         Assert.False(IPAddress.IsLoopback(ip));
         Assert.Contains(ip, NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(a => a.Address));
 
-        Assert.Equal(Environment.MachineName, bound.GetComputerName());
-        Assert.Equal(1000000, bound.GetVersion());
-        var info = JObject.Parse(bound.GetComputerInfo());
+        Assert.Equal(Environment.MachineName, Page("GetComputerName"));
+        Assert.Equal("1000000", Page("GetVersion"));
+        var info = JObject.Parse(Page("GetComputerInfo"));
         Assert.Equal(new[] { Environment.MachineName, ip.ToString(), id, "1.0.0.0" },
             new[] { "ComputerName", "ComputerIp", "ComputerId", "Version" }.Select(k => info.Value<string>(k)));
     }
@@ -177,11 +181,11 @@ public class BridgeTests
             name.Text = path;
             ((Button)Find(dialog, c => c is Button && c.Text == "Save")).PerformClick();
         });
-        bound.ExcelExportToFile("[{\"Id\":1,\"Name\":\"阿莫西林\",\"Price\":12.5},{\"Id\":2,\"Name\":\"布洛芬\"}]",
+        Page("ExcelExportToFile", "[{\"Id\":1,\"Name\":\"阿莫西林\",\"Price\":12.5},{\"Id\":2,\"Name\":\"布洛芬\"}]",
             "[{\"field\":\"Name\",\"title\":\"名称\"},{\"field\":\"Price\",\"title\":\"单价\"}]", "药品.xlsx");
         Assert.Equal("药品.xlsx", offered);
 
-        string table = bound.ExcelImport("药品.xlsx", Convert.ToBase64String(File.ReadAllBytes(path)), 0, 0);
+        string table = Page("ExcelImport", "药品.xlsx", Convert.ToBase64String(File.ReadAllBytes(path)), 0, 0);
         Assert.Equal("[{\"名称\":\"阿莫西林\",\"单价\":\"12.5\"},{\"名称\":\"布洛芬\",\"单价\":\"\"}]", table);
         File.Delete(path);
     }
@@ -189,14 +193,14 @@ public class BridgeTests
     [Fact]
     public void GetPrintNameListsTheInstalledPrinters()
     {
-        Assert.Contains("PDF", JArray.Parse(bound.GetPrintName()).Values<string>());
+        Assert.Contains("PDF", JArray.Parse(Page("GetPrintName")).Values<string>());
     }
 
     [Fact]
     public void ReLoadPageLoadsTheHomePageAgain()
     {
         main.browser.Load("about:blank");
-        bound.ReLoadPage();
+        Page("ReLoadPage");
         Assert.Equal(FrameConfig.HomeUrl, main.browser.Address);
     }
 }
