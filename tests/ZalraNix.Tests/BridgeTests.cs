@@ -178,6 +178,7 @@ public class BridgeTests
         {
             var name = Find(dialog, c => c is ComboBox && c.Text == "药品.xlsx");
             offered = name?.Text;
+            if (name == null) { dialog.Close(); return; }
             name.Text = path;
             ((Button)Find(dialog, c => c is Button && c.Text == "Save")).PerformClick();
         });
