@@ -121,7 +121,7 @@ namespace ZalraNix
                 {
                     return;
                 }
-                if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
+                if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length + MonoInstances(Process.GetCurrentProcess().ProcessName) > 1)
                 {
                     DalriZa.BzMsg.ShowErr("有一个和本程序相同的应用程序已经在运行，请不要同时运行多个本程序。\n\n这个程序即将退出。");
                     FrameConfig.IsOut = true;
@@ -129,6 +129,15 @@ namespace ZalraNix
                 }
             }
 
+        }
+
+        /// <summary>
+        /// Mono 下其他托管程序的进程名都是 mono-sgen（只有本进程显示程序名）：按命令行中的程序名计数
+        /// </summary>
+        private static int MonoInstances(string name)
+        {
+            return Process.GetProcessesByName("mono-sgen").Count(p => File.Exists("/proc/" + p.Id + "/cmdline")
+                && File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').Any(a => Path.GetFileNameWithoutExtension(a) == name));
         }
 
         private static string QuoteArgument(string value)
