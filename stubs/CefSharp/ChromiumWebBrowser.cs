@@ -39,7 +39,9 @@ namespace CefSharp.WinForms
                 try { Call(CallLine.Text); CallLine.Clear(); }
                 catch (Exception ex) { Show("错误: " + ex.Message); }
             };
-            Page.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) ShowContextMenu(e.Location); };
+            Page.ContextMenuStrip = new ContextMenuStrip();
+            Page.ContextMenuStrip.Opening += (s, e) => e.Cancel = !FillContextMenu(Page.ContextMenuStrip);
+            Page.ContextMenuStrip.Closed += (s, e) => MenuHandler?.OnContextMenuDismissed(this, browser, browser);
             HandleCreated += (s, e) => Load(Address);
         }
 
@@ -142,15 +144,17 @@ namespace CefSharp.WinForms
             return false;
         }
 
-        private void ShowContextMenu(System.Drawing.Point at)
+        // A right click on the page: the MenuHandler fills the menu model, the chosen command goes to OnContextMenuCommand
+        // and, when that leaves it, Chromium's own action runs (reload, copy).
+        private bool FillContextMenu(ContextMenuStrip menu)
         {
-            if (MenuHandler == null) return;
+            menu.Items.Clear();
+            if (MenuHandler == null) return false;
             var model = new MenuModel();
             model.AddItem(CefMenuCommand.Reload, "重新加载");
             model.AddItem(CefMenuCommand.Print, "打印");
             MenuHandler.OnBeforeContextMenu(this, browser, browser, null, model);
-            if (MenuHandler.RunContextMenu(this, browser, browser, null, model, null)) return;
-            var menu = new ContextMenuStrip();
+            if (MenuHandler.RunContextMenu(this, browser, browser, null, model, null)) return false;
             foreach (var item in model.Items)
             {
                 CefMenuCommand command = item.Key;
@@ -161,8 +165,7 @@ namespace CefSharp.WinForms
                     else if (command == CefMenuCommand.Copy) Page.Copy();
                 });
             }
-            menu.Closed += (s, e) => MenuHandler.OnContextMenuDismissed(this, browser, browser);
-            menu.Show(Page, at);
+            return menu.Items.Count > 0;
         }
 
         private string Download(string url)
