@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -59,6 +60,29 @@ public class ShellTests : IDisposable
         Assert.Equal(FrameConfig.HomeUrl, main.browser.Address);
         Assert.Equal(1.2, main.browser.ZoomLevel);
         Assert.Equal(Environment.MachineName, (string)JObject.Parse(main.browser.Call("boundAsync.GetComputerInfo()"))["ComputerName"]);
+    }
+
+    [Fact]
+    public void ANewerProgramStartsHFUpgradeWithItsThreeArgumentsAndTheProgramExits()
+    {
+        string newer = Directory.CreateDirectory(Path.Combine(server.DataDir, "upgrade", "ShellTest", "app", "9.0.0.0")).FullName;
+        WriteUpgradeConfig(server.BaseUrl + "/Upgrade/CheckVersion");
+        string[] upgrade = null;
+        using (var program = Process.Start(new ProcessStartInfo("mono", "ZalraNix.exe") { WorkingDirectory = Dir, UseShellExecute = false }))
+        {
+            bool exited = program.WaitForExit(30000);
+            foreach (Process process in Process.GetProcessesByName("mono-sgen"))
+            {
+                string[] args = File.ReadAllText("/proc/" + process.Id + "/cmdline").TrimEnd('\0').Split('\0');
+                if (!args.Contains(server.BaseUrl + "/Upgrade/AppZip?AppCode=ShellTest&Version=9.0.0.0")) continue;
+                upgrade = args.Skip(1).ToArray();
+                process.Kill();
+            }
+            if (!exited) program.Kill();
+            Directory.Delete(newer);
+            Assert.True(exited);
+        }
+        Assert.Equal(new[] { "HFUpgrade.exe", "ZalraNix", "ShellTest_9.0.0.0", server.BaseUrl + "/Upgrade/AppZip?AppCode=ShellTest&Version=9.0.0.0" }, upgrade);
     }
 
     [Fact]
@@ -163,9 +187,12 @@ public class ShellTests : IDisposable
         Assert.Equal(new[] { "系统提示", "系统提示" }, answered);
     }
 
+    private static void WriteUpgradeConfig(string upgradeUrl) =>
+        File.WriteAllText(Path.Combine(Dir, "UpgradeConfig.xml"), "<root><AppCode>ShellTest</AppCode><UpgradeUrl>" + upgradeUrl + "</UpgradeUrl></root>");
+
     private void Start(string upgradeUrl)
     {
-        File.WriteAllText(Path.Combine(Dir, "UpgradeConfig.xml"), "<root><AppCode>ShellTest</AppCode><UpgradeUrl>" + upgradeUrl + "</UpgradeUrl></root>");
+        WriteUpgradeConfig(upgradeUrl);
         main = new frmMain();
         main.Show();
         Until(() => main.browser?.Parent != null);

@@ -77,6 +77,7 @@ namespace ZalraNix
                 p.Start();
                 FrameConfig.IsOut = true;
                 Application.Exit();
+                return;
             }
             if (dataJson.WebVersion.Id!=0)
             {
