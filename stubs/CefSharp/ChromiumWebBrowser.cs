@@ -39,6 +39,7 @@ namespace CefSharp.WinForms
                 try { Call(CallLine.Text); CallLine.Clear(); }
                 catch (Exception ex) { Show("错误: " + ex.Message); }
             };
+            Page.ContextMenu = null;   // Mono's TextBox has a menu of its own
             Page.ContextMenuStrip = new ContextMenuStrip();
             Page.ContextMenuStrip.Opening += (s, e) => e.Cancel = !FillContextMenu(Page.ContextMenuStrip);
             Page.ContextMenuStrip.Closed += (s, e) => MenuHandler?.OnContextMenuDismissed(this, browser, browser);
