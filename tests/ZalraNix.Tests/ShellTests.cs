@@ -19,11 +19,14 @@ public class ShellTests : IDisposable
     private readonly ServerFixture server;
     private readonly List<string> answered = new List<string>();
     private readonly List<IDisposable> timers = new List<IDisposable>();
+    private readonly Dictionary<string, byte[]> saved;   // the program folder's files the jobs change, put back afterwards
     private frmMain main;
 
     public ShellTests(ServerFixture server)
     {
         this.server = server;
+        saved = new[] { "UpgradeConfig.xml", "WebConfig.json", "Config/SystemConfig.json", "Config/config.js", "page/static/config.js", "page/static/home.txt", "page/remove.log" }
+            .Select(f => Path.Combine(Dir, f)).ToDictionary(f => f, f => File.Exists(f) ? File.ReadAllBytes(f) : null);
         SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         FrameConfig.IsOut = false;
         FrameConfig.ShowTool = false;
@@ -46,6 +49,11 @@ public class ShellTests : IDisposable
         main?.Dispose();
         FrameConfig.IsOut = false;
         BzAjax.apploginid = "";
+        foreach (var file in saved)
+        {
+            if (file.Value == null) File.Delete(file.Key);
+            else File.WriteAllBytes(file.Key, file.Value);
+        }
     }
 
     [Fact]
