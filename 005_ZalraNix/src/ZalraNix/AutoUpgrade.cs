@@ -133,12 +133,12 @@ namespace ZalraNix
         }
 
         /// <summary>
-        /// Mono 下其他托管程序的进程名都是 mono-sgen（只有本进程显示程序名）：按命令行中的程序名计数
+        /// Mono 下其他托管程序的进程名都是 mono-sgen（只有本进程显示程序名）：按命令行中运行的 .exe 计数
         /// </summary>
         private static int MonoInstances(string name)
         {
             return Process.GetProcessesByName("mono-sgen").Count(p => File.Exists("/proc/" + p.Id + "/cmdline")
-                && File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').Any(a => Path.GetFileNameWithoutExtension(a) == name));
+                && Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').FirstOrDefault(a => a.EndsWith(".exe")) ?? "") == name);
         }
 
         private static string QuoteArgument(string value)
