@@ -77,6 +77,7 @@ namespace ZalraNix
                 p.Start();
                 FrameConfig.IsOut = true;
                 Application.Exit();
+                return;
             }
             if (dataJson.WebVersion.Id!=0)
             {
@@ -121,7 +122,7 @@ namespace ZalraNix
                 {
                     return;
                 }
-                if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
+                if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length + MonoInstances(Process.GetCurrentProcess().ProcessName) > 1)
                 {
                     DalriZa.BzMsg.ShowErr("有一个和本程序相同的应用程序已经在运行，请不要同时运行多个本程序。\n\n这个程序即将退出。");
                     FrameConfig.IsOut = true;
@@ -129,6 +130,15 @@ namespace ZalraNix
                 }
             }
 
+        }
+
+        /// <summary>
+        /// Mono 下其他托管程序的进程名都是 mono-sgen（只有本进程显示程序名）：按命令行中运行的 .exe 计数
+        /// </summary>
+        private static int MonoInstances(string name)
+        {
+            return Process.GetProcessesByName("mono-sgen").Count(p => File.Exists("/proc/" + p.Id + "/cmdline")
+                && Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').FirstOrDefault(a => a.EndsWith(".exe")) ?? "") == name);
         }
 
         private static string QuoteArgument(string value)
