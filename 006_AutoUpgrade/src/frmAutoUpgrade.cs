@@ -202,7 +202,7 @@ namespace AutoUpgrade
     private void killProcess()
     {
       //杀掉名称与升级所需要停止的进程相同的进程
-      Process[] process = Process.GetProcesses();
+      Process[] process = Process.GetProcessesByName(AppName ?? "");
       for (int i = 0; i <= process.Length - 1; i++)
       {
         if (process[i].ProcessName == (AppName??""))
@@ -216,7 +216,7 @@ namespace AutoUpgrade
     /// </summary>
     private void killIxnoRix()
     {
-      Process[] process = Process.GetProcesses();
+      Process[] process = Process.GetProcessesByName("IxvaVo");
       for (int i = 0; i <= process.Length - 1; i++)
       {
         if (process[i].ProcessName == "IxvaVo")
