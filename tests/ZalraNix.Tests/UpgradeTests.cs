@@ -36,6 +36,7 @@ public class UpgradeTests : IDisposable
         File.WriteAllText(Path.Combine(dir, "UpgradeConfig.xml"), config);
         foreach (var f in new[] { "UpgradeProbe.exe", "probe.log", "probe.txt", "UpgradeBefore.bat", "UpgradeEnd.bat", "Probe_1.0.0.1.zip" })
             File.Delete(Path.Combine(dir, f));
+        if (Directory.Exists(Path.Combine(dir, "cache"))) Directory.Delete(Path.Combine(dir, "cache"), true);
     }
 
     [Theory]
@@ -111,9 +112,10 @@ public class UpgradeTests : IDisposable
         var timer = new System.Windows.Forms.Timer { Interval = 700 };
         timer.Tick += (s, e) =>
         {
-            if (next == steps.Length) { Application.OpenForms.Cast<Form>().Last().DialogResult = DialogResult.Cancel; Application.Exit(); return; }
+            var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+            if (top == null) return;
+            if (next == steps.Length) { top.DialogResult = DialogResult.Cancel; Application.Exit(); return; }
             var step = steps[next++];
-            var top = Application.OpenForms.Cast<Form>().Last();
             top.BeginInvoke((Action)(() => step(top)));
         };
         timer.Start();
