@@ -476,7 +476,8 @@ namespace ZalraNix
             string rstr = "";
             String savePath = ZalraNix.Helper.BzFile.GetTempFile(ZalraNix.Helper.BzFile.RootPath, "SCANFILE", "xx.jpg");
 
-            Image image = Image.FromStream(HttpSend.GetStream(ImageUrl));
+            Stream stream = HttpSend.GetStream(ImageUrl);
+            Image image = Image.FromStream(stream);
             if (image.Width > image.Height)
             {
                 image = BzPic.RotateImg(image, 90);
@@ -491,6 +492,7 @@ namespace ZalraNix
             }
             image.Save(savePath);
             image.Dispose();
+            stream.Dispose(); // 释放下载连接：不关闭时同一服务器只有两个连接，之后的下载超时
             Grid.LoadFromStr(rstr);
             Grid.ControlByName("PictureBox1").AsPictureBox.LoadFromFile(savePath);
             Grid.Print(true);
@@ -503,7 +505,8 @@ namespace ZalraNix
             string rstr = "";
             String savePath = ZalraNix.Helper.BzFile.GetTempFile(ZalraNix.Helper.BzFile.RootPath, "SCANFILE", "xx.jpg");
 
-            Image image = Image.FromStream(HttpSend.GetStream(ImageUrl));
+            Stream stream = HttpSend.GetStream(ImageUrl);
+            Image image = Image.FromStream(stream);
             if (image.Width > image.Height)
             {
                 image = BzPic.RotateImg(image, 90);
@@ -518,6 +521,7 @@ namespace ZalraNix
             }
             image.Save(savePath);
             image.Dispose();
+            stream.Dispose(); // 释放下载连接：不关闭时同一服务器只有两个连接，之后的下载超时
             Grid.LoadFromStr(rstr);
             Grid.ControlByName("PictureBox1").AsPictureBox.LoadFromFile(savePath);
             if (!string.IsNullOrEmpty(PrinterName))
@@ -576,7 +580,7 @@ namespace ZalraNix
         public string GetSingle(string sql)
         {
             object Single = DalriZa.BzSQLite.GetSingle(sql);
-            return Single.ToString();
+            return Convert.ToString(Single);
         }
 
         public int ExecuteSql(string sql)
