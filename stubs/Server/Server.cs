@@ -37,6 +37,8 @@ namespace StandInServer
 
             var listener = new HttpListener();
             listener.Prefixes.Add(BaseUrl + "/");
+            // The programs name this machine both ways (BzAjax.ApiUrl says localhost, UpgradeConfig.xml 127.0.0.1).
+            if (BaseUrl.Contains("//127.0.0.1:")) listener.Prefixes.Add(BaseUrl.Replace("//127.0.0.1:", "//localhost:") + "/");
             listener.Start();
             Console.WriteLine("listening on " + BaseUrl + "/, data " + DataDir);
             while (true)
