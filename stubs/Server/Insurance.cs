@@ -4,9 +4,9 @@
 // contains that answer. Without both x-ca-key and x-ca-signature, on the bare root, or for a download
 // without a file name: {"infcode":-1,"err_msg":...}.
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -56,11 +56,14 @@ namespace StandInServer
                 InsuranceError(ctx, "缺少 filename");
                 return;
             }
+            byte[] data = new UTF8Encoding(false).GetBytes(answer.ToString(Formatting.None));
             using (var zip = new MemoryStream())
             {
-                using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-                using (var writer = new StreamWriter(archive.CreateEntry(fileName).Open(), new UTF8Encoding(false)))
-                    writer.Write(answer.ToString(Formatting.None));
+                using (var archive = new ZipOutputStream(zip) { IsStreamOwner = false })
+                {
+                    archive.PutNextEntry(new ZipEntry(fileName));
+                    archive.Write(data, 0, data.Length);
+                }
                 Bytes(ctx, zip.ToArray(), "application/zip");
             }
         }
