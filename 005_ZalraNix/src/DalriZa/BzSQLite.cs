@@ -27,7 +27,7 @@ namespace DalriZa
         public static SQLiteCommand BuildProcCommand(SQLiteConnection connection, string storedProcName,
             SQLiteParameter[] parameters)
         {
-            var command = new SQLiteCommand(storedProcName, connection) { CommandType = CommandType.StoredProcedure };
+            var command = new SQLiteCommand(storedProcName, connection) { CommandType = CommandType.Text };
             if (parameters != null)
             {
                 foreach (var p in parameters)
@@ -111,7 +111,7 @@ namespace DalriZa
                 connection.Open();
                 using (var command = new SQLiteCommand(storedProcName, connection))
                 {
-                    command.CommandType = CommandType.StoredProcedure;
+                    command.CommandType = CommandType.Text;
                     var rowsAffected = command.ExecuteNonQuery();
                     connection.Close();
                     return rowsAffected;
@@ -131,9 +131,12 @@ namespace DalriZa
             {
                 connection.Open();
 
-                var rowsAffected = BuildProcCommand(connection, storedProcName, parameters).ExecuteNonQuery();
-                connection.Close();
-                return rowsAffected;
+                using (var command = BuildProcCommand(connection, storedProcName, parameters))
+                {
+                    var rowsAffected = command.ExecuteNonQuery();
+                    connection.Close();
+                    return rowsAffected;
+                }
             }
         }
 
@@ -207,9 +210,8 @@ namespace DalriZa
                 try
                 {
                     connection.Open();
-                    var command = new SQLiteDataAdapter(strSQL, connection);
-
-                    command.Fill(ds, "ds");
+                    using (var command = new SQLiteDataAdapter(strSQL, connection))
+                        command.Fill(ds, "ds");
 
                 }
                 catch (SQLiteException ex)
@@ -236,12 +238,11 @@ namespace DalriZa
             {
                 var ds = new DataSet();
                 connection.Open();
-                var command = new SQLiteDataAdapter
+                using (var command = new SQLiteDataAdapter
                 {
                     SelectCommand = BuildTextCommand(connection, strSQL, parameters)
-                };
-
-                command.Fill(ds);
+                })
+                    command.Fill(ds);
                 connection.Close();
 
                 return ds;
@@ -272,8 +273,8 @@ namespace DalriZa
                 try
                 {
                     connection.Open();
-                    var command = new SQLiteDataAdapter(strSQL, connection);
-                    command.Fill(ds);
+                    using (var command = new SQLiteDataAdapter(strSQL, connection))
+                        command.Fill(ds);
                 }
                 catch (SQLiteException ex)
                 {
@@ -295,12 +296,11 @@ namespace DalriZa
             {
                 var ds = new DataTable();
                 connection.Open();
-                var command = new SQLiteDataAdapter
+                using (var command = new SQLiteDataAdapter
                 {
                     SelectCommand = BuildTextCommand(connection, strSQL, parameters)
-                };
-
-                command.Fill(ds);
+                })
+                    command.Fill(ds);
                 connection.Close();
 
                 return ds;
@@ -392,12 +392,11 @@ namespace DalriZa
             {
                 var ds = new DataSet();
                 connection.Open();
-                var command = new SQLiteDataAdapter
+                using (var command = new SQLiteDataAdapter
                 {
                     SelectCommand = BuildProcCommand(connection, storedProcName, parameters)
-                };
-
-                command.Fill(ds);
+                })
+                    command.Fill(ds);
                 connection.Close();
 
                 return ds;
@@ -416,11 +415,11 @@ namespace DalriZa
             {
                 var ds = new DataTable();
                 connection.Open();
-                var command = new SQLiteDataAdapter
+                using (var command = new SQLiteDataAdapter
                 {
                     SelectCommand = BuildProcCommand(connection, storedProcName, parameters)
-                };
-                command.Fill(ds);
+                })
+                    command.Fill(ds);
                 connection.Close();
 
                 return ds;

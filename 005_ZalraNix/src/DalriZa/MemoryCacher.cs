@@ -10,9 +10,9 @@ namespace DalriZa
     public static class MemoryCacher {
 
         public static T Get<T>(string key) {
-            // A missing key returns null, which throws NullReferenceException when T is a value
-            // type; a stored value of another type throws InvalidCastException.
-            return (T)MemoryCache.Default.Get(key);
+            // A missing key returns default(T) (null for a reference type); a stored value of
+            // another type throws InvalidCastException.
+            return (T)(MemoryCache.Default.Get(key) ?? default(T));
         }
         /// <summary>
         /// 滑动cache
@@ -92,16 +92,16 @@ namespace DalriZa
         }
 
         /// <summary>
-        /// Minute is passed on to SetAbsolute as seconds. A cached null or default value counts as
-        /// missing, so act runs again on every call.
+        /// Minute is passed on to SetAbsolute in seconds (Minute * 60). A missing entry runs act; a
+        /// null result is not cached (MemoryCache holds no nulls), so act runs again on the next call.
         /// </summary>
         public static T Try<T>(string key, int Minute, Func<T> act) {
-            var cacheData = Get<T>(key);
+            var cacheData = Get<object>(key);
             if (cacheData != null) {
                 return (T)cacheData;
             }
             var data = act();
-            SetAbsolute(key, data, Minute);
+            if (data != null) SetAbsolute(key, data, Minute * 60);
             return data;
         }
     }

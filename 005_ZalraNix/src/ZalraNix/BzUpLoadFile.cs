@@ -24,7 +24,7 @@ namespace ZalraNix
 
         /// <summary>
         /// Without NewName the upload name is the file name part of FilePath. It is appended to the
-        /// query string as given.
+        /// query string escaped.
         /// </summary>
         public string UpFile(string FilePath, string NewName = "")
         {
@@ -44,7 +44,7 @@ namespace ZalraNix
                 if (File.Exists(FilePath))
                 {
                     // The server response body is returned decoded as UTF-8.
-                    var responseArr = MyWebClient.UploadFile(UpWebServerURL + "?filename=" + fileName, "POST", FilePath);
+                    var responseArr = MyWebClient.UploadFile(UpWebServerURL + "?filename=" + Uri.EscapeDataString(fileName), "POST", FilePath);
                     return Encoding.UTF8.GetString(responseArr, 0, responseArr.Length);
                 }
                 else
@@ -85,9 +85,9 @@ namespace ZalraNix
                     vintAsc = Strings.Asc(tempChar);
                     if (vintAsc < 0)
                         vintAsc = vintAsc + 65536;
-                    myP1 = int.Parse("&HFF"); ;
+                    myP1 = (vintAsc >> 8) & 255;
                     myP2 = vintAsc & 255;
-                    vstrReturn = vstrReturn + Conversion.Hex(myP1) + Conversion.Hex(myP2);
+                    vstrReturn = vstrReturn + "%" + Conversion.Hex(myP1) + "%" + Conversion.Hex(myP2);
                 }
                 else
                 {
