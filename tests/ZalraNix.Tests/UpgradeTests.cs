@@ -34,7 +34,7 @@ public class UpgradeTests : IDisposable
     public void Dispose()
     {
         File.WriteAllText(Path.Combine(dir, "UpgradeConfig.xml"), config);
-        foreach (var f in new[] { "UpgradeProbe.exe", "probe.log", "probe.txt", "UpgradeBefore.bat", "UpgradeEnd.bat", "Probe_1.0.0.1.zip" })
+        foreach (var f in new[] { "UpgradeProbe.exe", "probe.log", "probe.txt", "UpgradeBefore.bat", "UpgradeEnd.bat", "Probe_1.0.0.1.zip", "WebConfig.json" })
             File.Delete(Path.Combine(dir, f));
         if (Directory.Exists(Path.Combine(dir, "cache"))) Directory.Delete(Path.Combine(dir, "cache"), true);
     }
@@ -102,6 +102,21 @@ public class UpgradeTests : IDisposable
         var texts = new List<string>();
         Run("Nope", f => { texts.AddRange(All(f).Select(c => c.Text)); f.DialogResult = DialogResult.Ignore; });
         Assert.Contains("没有找到应用 Nope 的升级包", texts);
+    }
+
+    /// <summary>ZalraNix (1.0.0.0) at its start, offered an older program whose build or revision number has four or five digits.</summary>
+    [Theory]
+    [InlineData("0.9.1000.0")]
+    [InlineData("0.9.9100.20000")]
+    public void ZalraNixDoesNotUpgradeToAnOlderVersionWithLongParts(string version)
+    {
+        string app = Path.Combine(server.DataDir, "upgrade", "Old" + version);
+        Directory.CreateDirectory(Path.Combine(app, "app", version));
+        File.WriteAllText(Path.Combine(app, "app.json"), "{\"AppFileName\":\"UpgradeProbe\"}");
+        File.WriteAllText(Path.Combine(dir, "UpgradeConfig.xml"), "<root><AppCode>Old" + version + "</AppCode><UpgradeUrl>" + server.BaseUrl + "/Upgrade/CheckVersion</UpgradeUrl></root>");
+        ZalraNix.FrameConfig.IsOut = false;
+        new ZalraNix.AutoUpgrade().DoCheckVersion(0);
+        Assert.False(ZalraNix.FrameConfig.IsOut);
     }
 
     /// <summary>Writes UpgradeConfig.xml for appCode, starts HFUpgrade's Main and, one timer tick apart, applies each step to the topmost form (outside the tick, so modal dialogs opened by a step get the next ticks).</summary>

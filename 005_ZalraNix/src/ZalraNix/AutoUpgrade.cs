@@ -146,7 +146,7 @@ namespace ZalraNix
             return "\"" + (value ?? "").Replace("\"", "\\\"") + "\"";
         }
 
-        private int VersionNumber(string strVersion)
+        private decimal VersionNumber(string strVersion)
         {
             string[] strAryVersion = strVersion.Split('.');
 
@@ -156,12 +156,12 @@ namespace ZalraNix
 
             {
 
-                //把每个字符串版本中的每一位格式化为2位数，不足2位数，向前补零
-                strNewVersion += strTemp.PadLeft(2, '0');
+                //把每个字符串版本中的每一位格式化为5位数（程序集版本每位最大65535），不足5位数，向前补零
+                strNewVersion += strTemp.PadLeft(5, '0');
 
             }
 
-            return int.Parse(strNewVersion);
+            return decimal.Parse(strNewVersion);
 
         }
 
@@ -175,7 +175,7 @@ namespace ZalraNix
             int rcount = 0;  //接收统计  
             int rSize = 1024;//每次接收的统计  
             int rtemp = 0;   //临时  
-            HttpWebResponse response;
+            HttpWebResponse response = null;
             {
                 long lTotalLength = 0;
                 BinaryReader reader = null;
@@ -218,6 +218,8 @@ namespace ZalraNix
                         writer.Close();
                     if (reader != null)
                         reader.Close();
+                    if (response != null)
+                        response.Close();
                 }
             }
             return true;
