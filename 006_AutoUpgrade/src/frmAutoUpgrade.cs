@@ -22,6 +22,8 @@ namespace AutoUpgrade
     public string ZIPName;
     private string Content;
     private string UpgradeDetailUrl;
+    //解压升级包失败的原因
+    private Exception UnZipError;
 
     public frmAutoUpgrade()
     {
@@ -108,6 +110,7 @@ namespace AutoUpgrade
         if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
         {
           this.Dispose();
+          return;
         }
         Url = UpgradeFile;
         if (DownFile(Url))
@@ -131,7 +134,7 @@ namespace AutoUpgrade
     public bool DownFile(string Url)
     {
       HttpWebRequest Myrq;
-      HttpWebResponse Myrp;
+      HttpWebResponse Myrp = null;
       int LocalLength = 0;
       int MaxLenth = 1024;
       int size = 0;
@@ -150,7 +153,7 @@ namespace AutoUpgrade
         Myrp = (HttpWebResponse)Myrq.GetResponse();
         long totalLength = Myrp.ContentLength;
         PB.Minimum = 0;
-        PB.Maximum = (int)Myrp.ContentLength;
+        PB.Maximum = (int)Math.Max(Myrp.ContentLength, 0);//长度未知时为 -1
         FileStream fs = new FileStream(strPath, System.IO.FileMode.Create);
         reader = new BinaryReader(Myrp.GetResponseStream());
         writer = new BinaryWriter(fs);
@@ -161,7 +164,7 @@ namespace AutoUpgrade
         {
           LocalLength = LocalLength + size;
           startSize = startSize + size;
-          PB.Value = startSize;
+          PB.Value = Math.Min(startSize, PB.Maximum);
           writer.Write(nbytes, 0, size);
           size = reader.Read(nbytes, 0, nbytes.Length);
           Application.DoEvents();
@@ -177,6 +180,7 @@ namespace AutoUpgrade
       {
         if (writer != null) writer.Close();
         if (reader != null) reader.Close();
+        if (Myrp != null) Myrp.Close();
       }
       return true;
 
@@ -188,7 +192,7 @@ namespace AutoUpgrade
 
       if (!UnZipFile())
       {
-        throw new Exception("解压错误");
+        throw new Exception("解压错误：" + UnZipError.Message, UnZipError);
       }
       if (!string.IsNullOrEmpty(AppName))
       {
@@ -251,8 +255,9 @@ namespace AutoUpgrade
         SharpZipLibHelper.ExtractZipFile(zip, Application.StartupPath + "\\", null);
         System.IO.File.Delete(zip);
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        UnZipError = ex;
         return false;
       }
       return true;
