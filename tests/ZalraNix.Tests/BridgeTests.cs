@@ -144,9 +144,8 @@ public class BridgeTests
     [Fact]
     public void StartCmdRunsTheCommandInTheProgramFolderAndReturnsOutputAndErrors()
     {
-        string output = Page("StartCmd", "echo 你好 && ls no-such-file");
-        Assert.StartsWith("你好\n", output);
-        Assert.Contains("no-such-file", output);
+        Assert.Equal("阿莫西林 & 布洛芬\n", Page("StartCmd", "echo 阿莫西林 & 布洛芬"));   // the words are the program's arguments
+        Assert.Contains("no-such-file", Page("StartCmd", "ls no-such-file"));
         Assert.Equal(Application.StartupPath, Page("StartCmd", "pwd").Trim());
     }
 
