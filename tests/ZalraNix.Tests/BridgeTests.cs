@@ -133,12 +133,18 @@ public class BridgeTests
     }
 
     [Fact]
-    public void GetFileAnswersTheFileAsBase64()
+    public void GetFileAnswersAFileOfTheProgramFolderAsBase64AndNoOther()
     {
-        string file = Path.GetTempFileName();
+        string file = Path.Combine(Application.StartupPath, "Temp", "bridge-test.bin");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllBytes(file, new byte[] { 0, 1, 2, 250, 255 });
         Assert.Equal("AAEC+v8=", Page("GetFile", file));
+        Assert.Equal("AAEC+v8=", Page("GetFile", "Temp\\bridge-test.bin"));
         File.Delete(file);
+
+        string outside = Path.GetTempFileName();
+        Assert.Throws<UnauthorizedAccessException>(() => Page("GetFile", outside));
+        File.Delete(outside);
     }
 
     [Fact]

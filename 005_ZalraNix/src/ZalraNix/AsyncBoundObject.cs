@@ -34,7 +34,7 @@ namespace ZalraNix
         /// <returns></returns>
         public string GetJsonConfig(string jsonName)
         {
-            return DalriZa.JSONHelper.ReadJson(Application.StartupPath + "\\Config\\" + jsonName + ".json").ToString();
+            return DalriZa.JSONHelper.ReadJson(InFolder("Config", jsonName + ".json")).ToString();
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace ZalraNix
         /// <returns></returns>
         public void WriteJsonConfig(string jsonName, string jsonObject)
         {
-            DalriZa.JSONHelper.WriteJson(Application.StartupPath + "\\Config\\" + jsonName + ".json", JObject.Parse(jsonObject));
+            DalriZa.JSONHelper.WriteJson(InFolder("Config", jsonName + ".json"), JObject.Parse(jsonObject));
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace ZalraNix
         /// <param name="jsonName"></param>
         public void DeleteJsonConfig(string jsonName)
         {
-            string jsonPath = Application.StartupPath + "\\Config\\" + jsonName + ".json";
+            string jsonPath = InFolder("Config", jsonName + ".json");
             if (File.Exists(jsonPath))
             {
                 File.Delete(jsonPath);
@@ -67,7 +67,7 @@ namespace ZalraNix
         /// <returns></returns>
         public string GetConfig(string jsonName)
         {
-            return DalriZa.ConfigHelper.ReadConfig(Application.StartupPath + "\\ConfigTxt\\" + jsonName + ".txt");
+            return DalriZa.ConfigHelper.ReadConfig(InFolder("ConfigTxt", jsonName + ".txt"));
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace ZalraNix
         /// <returns></returns>
         public void WriteConfig(string jsonName, string jsonObject)
         {
-            DalriZa.ConfigHelper.WriteConfig(Application.StartupPath + "\\ConfigTxt\\" + jsonName + ".txt", jsonObject);
+            DalriZa.ConfigHelper.WriteConfig(InFolder("ConfigTxt", jsonName + ".txt"), jsonObject);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ZalraNix
         /// <param name="jsonName"></param>
         public void DeleteConfig(string jsonName)
         {
-            string jsonPath = Application.StartupPath + "\\ConfigTxt\\" + jsonName + ".txt";
+            string jsonPath = InFolder("ConfigTxt", jsonName + ".txt");
             if (File.Exists(jsonPath))
             {
                 File.Delete(jsonPath);
@@ -589,13 +589,24 @@ namespace ZalraNix
         }
 
         /// <summary>
-        /// 根据文件路径返回文件流
+        /// 页面给的文件名（可带子目录）在程序目录的 folder 之下的完整路径；出了该目录则拒绝
+        /// </summary>
+        private static string InFolder(string folder, string fileName)
+        {
+            string root = Path.Combine(Application.StartupPath, folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string path = Path.GetFullPath(Path.Combine(root, fileName.Replace('\\', Path.DirectorySeparatorChar)));
+            if (!path.StartsWith(root, StringComparison.OrdinalIgnoreCase)) throw new UnauthorizedAccessException(fileName);
+            return path;
+        }
+
+        /// <summary>
+        /// 根据文件路径（程序目录之内）返回文件流
         /// </summary>
         /// <param name="fileName"></param>
         /// <returns></returns>
         public string GetFile(string fileName)
         {
-            FileStream fileStream = new FileStream(fileName, FileMode.Open);
+            FileStream fileStream = new FileStream(InFolder("", fileName), FileMode.Open);
             byte[] bufferByte = new byte[fileStream.Length];
             fileStream.Read(bufferByte, 0, bufferByte.Length);
             string base64String = Convert.ToBase64String(bufferByte);
