@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DalriZa;
 using Newtonsoft.Json;
@@ -153,6 +155,25 @@ public class BridgeTests
         Assert.Equal("阿莫西林 & 布洛芬\n", Page("StartCmd", "echo 阿莫西林 & 布洛芬"));   // the words are the program's arguments
         Assert.Contains("no-such-file", Page("StartCmd", "ls no-such-file"));
         Assert.Equal(Application.StartupPath, Page("StartCmd", "pwd").Trim());
+    }
+
+    [Fact]
+    public void HttpSendWithAKeySendsTheKey()
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        var listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        var keys = new List<string>();
+        var serve = Task.Run(() => { for (int i = 0; i < 2; i++) { var ctx = listener.GetContext(); keys.Add(ctx.Request.Headers["Authorization"]); ctx.Response.Close(); } });
+        HttpSend.GetByUrl(url, "k-get");
+        HttpSend.PostByUrl(url, "{}", "k-post");
+        serve.Wait();
+        listener.Close();
+        Assert.Equal(new[] { "k-get", "k-post" }, keys);
     }
 
     [Fact]

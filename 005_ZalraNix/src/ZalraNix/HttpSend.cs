@@ -46,6 +46,7 @@ namespace ZalraNix
             msg.Headers.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             msg.RequestUri = new Uri(Url);
             msg.Method = HttpMethod.Get;
+            msg.Headers.TryAddWithoutValidation("Authorization", key);
             var task = s_httpClient.SendAsync(msg);
             var response = task.Result;
             var taskStr = response.Content.ReadAsStringAsync();
@@ -62,6 +63,7 @@ namespace ZalraNix
             HttpContent httpContent = null;
             httpContent = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
             reqMsg.Content = httpContent;
+            reqMsg.Headers.TryAddWithoutValidation("Authorization", key);
             var task = s_httpClient.SendAsync(reqMsg);
             var response = task.Result;
             var taskStr = response.Content.ReadAsStringAsync();
