@@ -127,6 +127,20 @@ public class ShellTests : IDisposable
     }
 
     [Fact]
+    public void F6WhileTheUpgradeCheckRunsTakesTheServerSettingsAndTheBrowserOpensHome()
+    {
+        string configJs = Path.Combine(Dir, "Config", "config.js");
+        File.WriteAllText(configJs, "var config={}");
+        WriteUpgradeConfig("");
+        main = new frmMain();
+        main.Show();
+        Press(main, Keys.F6, 0x40);   // the browser is made only after the check
+        Assert.Contains("devHost", File.ReadAllText(configJs));
+        Until(() => main.browser?.Parent != null);
+        Assert.Equal(FrameConfig.HomeUrl, main.browser.Address);
+    }
+
+    [Fact]
     public void F1OpensHomeInANewWindowAndF2TurnsOnTheToolsWithTheRightPassword()
     {
         Start("");

@@ -292,7 +292,7 @@ namespace ZalraNix
                         wer.Close();
                         AutoUpgrade au = new AutoUpgrade();
                         au.MoveConfig();
-                        browser.GetMainFrame().LoadUrl(FrameConfig.HomeUrl);
+                        browser?.GetMainFrame().LoadUrl(FrameConfig.HomeUrl);   // 浏览器尚未建好时（检查更新中）它建好后自会打开首页
                     }
                 }
             }
