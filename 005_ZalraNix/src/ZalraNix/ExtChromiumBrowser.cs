@@ -9,7 +9,7 @@ namespace ZalraNix
         public event EventHandler<NewWindowEventArgs> StartNewWindow;
 
         public byte[] PostData { get; set; }
-        public ExtChromiumBrowser(string address, IRequestContext requestContext = null) : base(address, null)
+        public ExtChromiumBrowser(string address, IRequestContext requestContext = null) : base(address, requestContext)
         {
 
         }
