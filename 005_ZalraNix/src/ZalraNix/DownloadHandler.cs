@@ -1,5 +1,4 @@
 using System.IO;
-using System.Security.Principal;
 using CefSharp;
 namespace ZalraNix
 {
@@ -26,7 +25,7 @@ namespace ZalraNix
                 {
                     if (string.IsNullOrEmpty(LastPath))
                     {
-                        callback.Continue("C:\\Users\\" + WindowsIdentity.GetCurrent().Name + "\\Downloads\\" + downloadItem.SuggestedFileName, showDialog: true);
+                        callback.Continue("C:\\Users\\" + System.Environment.UserName + "\\Downloads\\" + downloadItem.SuggestedFileName, showDialog: true);
                     }
                     else
                     {

@@ -56,6 +56,7 @@ namespace ZalraNix
                 {
                     string urlsite = browser.MainFrame.Url.Split('#')[0] + "#/home";
                     browser.MainFrame.ExecuteJavaScriptAsync("window.open('" + urlsite + "','" + Guid.NewGuid().ToString() + "');");
+                    KeyTime.LastTime = DateTime.Now;
                 }
                 else
                 {
