@@ -132,10 +132,11 @@ public class CameraTests
         return server.BaseUrl + "/" + name;
     }
 
+    /// <summary>Signs with a signature red on the left, blue on the right.</summary>
     private Bitmap Sign(Bitmap main, params Func<bool>[] steps)
     {
         bound.LoginIn("admin", "k-admin-1");
-        string signed = Drive(() => bound.PicSing(Serve(main), Serve(Picture(40, 20, Color.Red, Color.Red))), steps);
+        string signed = Drive(() => bound.PicSing(Serve(main), Serve(Picture(40, 20, Color.Red, Color.Blue))), steps);
         return signed == "" ? null : new Bitmap(new MemoryStream(Convert.FromBase64String(signed)));
     }
 
@@ -183,6 +184,8 @@ public class CameraTests
 
         Assert.Equal(new[] { "签名成功", "方案保存成功", "确认要删除当前方案吗？" }, messages);
         Assert.True(Red(signed, 30, 35) && Red(signed, 310, 205) && !Red(signed, 5, 5));
+        // The whole signature is drawn into the 50 x 30 box, by hand and by the plan: its left 25 pixels red.
+        Assert.True(Red(signed, 41, 40) && Red(signed, 321, 210));
         Assert.DoesNotContain(BzAjax.RequestApi<JArray>("/Retail/PicSingPlan/GetList", ""), p => (string)p["PlanName"] == "右下角");
     }
 
@@ -202,6 +205,20 @@ public class CameraTests
             () => Click(Open("frmPicSing"), "btnSave"));
 
         Assert.True(Red(signed, 20, 255) && Red(signed, 210, 205) && !Red(signed, 100, 255));
+    }
+
+    [Fact]
+    public void APictureThatFailedToDownloadIsDownloadedAgain()
+    {
+        bound.LoginIn("admin", "k-admin-1");
+        string main = Serve(new Bitmap(400, 300)), sign = Serve(new Bitmap(40, 20));
+        string file = Path.Combine(server.DataDir, "files", main.Substring(main.LastIndexOf('/') + 1));
+        File.Move(file, file + ".x");
+        // Not yet on the server (an exception in Load disposes the form under Mono, so the download is called alone).
+        var download = typeof(frmPicSing).GetMethod("DownImg", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.ThrowsAny<Exception>(() => download.Invoke(new frmPicSing(), new object[] { main }));
+        File.Move(file + ".x", file);
+        Assert.NotEqual("", Drive(() => bound.PicSing(main, sign), () => Click(Open("frmPicSing"), "btnSave")));
     }
 
     [Fact]

@@ -116,15 +116,16 @@ namespace ZalraNix
             }
             else
             {
-                // The file is created before the download starts, so a failed request can leave an
-                // empty or partial file that the check above will reuse next time.
-                using (FileStream fs = File.Open(fileUrl, FileMode.Create))
+                // The download goes to a ".part" file that takes the real name only once it is
+                // complete, so a failed request leaves nothing that the check above would reuse.
+                using (FileStream fs = File.Open(fileUrl + ".part", FileMode.Create))
                 {
                     using (Stream sr = HttpSend.GetStream(url))
                     {
                         sr.CopyTo(fs);
                     }
                 }
+                File.Move(fileUrl + ".part", fileUrl);
             }
             return fileUrl;
         }
@@ -196,15 +197,13 @@ namespace ZalraNix
 
             Graphics g = Graphics.FromImage(Cover);
             // The destination rectangle is in main-image pixels, so the scroll offset is added to
-            // the panel-relative Y; the source rectangle is the box's current size rather than the
-            // image's, so a box larger than the image draws only that part and a smaller box crops
-            // instead of scaling.
+            // the panel-relative Y; the whole signature image is scaled into the box's current size.
             g.DrawImage(water,
                 new Rectangle(pictureSign.Location.X, pictureSign.Location.Y + h, pictureSign.Width, pictureSign.Height),
                 0,
                 0,
-                pictureSign.Width,
-                pictureSign.Height,
+                water.Width,
+                water.Height,
                 GraphicsUnit.Pixel);
             g.Dispose();
         }
@@ -297,8 +296,8 @@ namespace ZalraNix
                     new Rectangle(v.LocationX, y, v.SignPicWidth, v.SignPicHeight),
                     0,
                     0,
-                    v.SignPicWidth,
-                    v.SignPicHeight,
+                    water.Width,
+                    water.Height,
                     GraphicsUnit.Pixel);
                 g.Dispose();
                 return;
@@ -320,8 +319,8 @@ namespace ZalraNix
                     new Rectangle(i.LocationX, y, i.SignPicWidth, i.SignPicHeight),
                     0,
                     0,
-                    i.SignPicWidth,
-                    i.SignPicHeight,
+                    water.Width,
+                    water.Height,
                     GraphicsUnit.Pixel);
                 }
                 
