@@ -184,9 +184,9 @@ namespace ZalraNix
                     }
                     if (config.Value<int>("ShootingRotate") != 0)
                     {
-                        // Clone so the row owns its own image, because mypic is cleared just
-                        // below.
-                        Dgv.Rows[n].Cells["Pic"].Value = RotateImg((Image)camera.mypic.Clone(), config.Value<int>("ShootingRotate"));
+                        // RotateImg draws into a new image, so the row owns its own image although
+                        // mypic is cleared just below.
+                        Dgv.Rows[n].Cells["Pic"].Value = RotateImg(camera.mypic, config.Value<int>("ShootingRotate"));
                     }
                     else
                     {
@@ -236,6 +236,7 @@ namespace ZalraNix
             g.Save();
             g.Dispose();
             path.Dispose();
+            mtrx.Dispose();
 
             return b;
         }
@@ -265,6 +266,7 @@ namespace ZalraNix
             }
             catch (Exception ex)
             {
+                BzMsg.ShowErr("加载分辨率失败:" + ex.Message);
             }
         }
 
@@ -311,6 +313,10 @@ namespace ZalraNix
 
         private void Dgv_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
+            if (e.RowIndex == -1 || e.ColumnIndex == -1)
+            {
+                return;
+            }
             if (Dgv.Columns[e.ColumnIndex].Name == "flg")
             {
                 // The grid is read-only, so the check mark is toggled here as 1/0. A null value
@@ -335,6 +341,7 @@ namespace ZalraNix
                     // The cell keeps its image unless the editor reports a change.
                     Dgv.CurrentCell.Value = fcp.pictureMianPic.Image;
                 }
+                fcp.Dispose();
             }
         }
 

@@ -10,6 +10,11 @@ namespace ZalraNix
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                pictureSign.Image?.Dispose();
+                pictureMian.Image?.Dispose();
+            }
             base.Dispose(disposing);
         }
 

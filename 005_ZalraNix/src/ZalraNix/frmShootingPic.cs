@@ -118,6 +118,11 @@ namespace ZalraNix
 		private void BtnCamara_Click(object sender, EventArgs e)
 		{
 			Bitmap pic = this.vsp_Panel.GetCurrentVideoFrame();
+			// No frame before the first one arrives or after the device is closed.
+			if (pic == null)
+			{
+				return;
+			}
 			int index = Dgv.Rows.Add();
 			// New snapshots start ticked, so they are returned unless the user unticks them.
 			Dgv.Rows[index].Cells["flg"].Value = 1;
@@ -153,7 +158,7 @@ namespace ZalraNix
 					if (BzNet.CNull(Dgv.Rows[i].Cells["flg"].Value, 0) != 0)
 					{
 						string tempfilename = BzFile.GetTempFile(BzFile.RootPath, "SCANFILE", "xx.jpg");
-						((Bitmap)Dgv.Rows[i].Cells["Pic"].Value).Save(tempfilename);
+						((Bitmap)Dgv.Rows[i].Cells["Pic"].Value).Save(tempfilename, System.Drawing.Imaging.ImageFormat.Jpeg);
 						PicPath.Add(tempfilename);
 					}
 				}
@@ -174,6 +179,10 @@ namespace ZalraNix
 		}
 		private void Dgv_CellClick(object sender, DataGridViewCellEventArgs e)
 		{
+			if (e.RowIndex == -1 || e.ColumnIndex == -1)
+			{
+				return;
+			}
 			if ((Dgv.Columns[e.ColumnIndex].Name == "flg"))
 			{
 				if (BzNet.CNull(Dgv.CurrentCell.Value, 0) == 0)
@@ -197,6 +206,7 @@ namespace ZalraNix
 				{
 					Dgv.CurrentCell.Value = frm.pictureMianPic.Image;
 				}
+				frm.Dispose();
 			}
 		}
 		private void btnSavePic_Click(object sender, EventArgs e)
