@@ -69,9 +69,9 @@ public class FingerTests : IDisposable
 
     /// <summary>
     /// Runs a boundAsync call that opens a finger form and acts as its user: presses the buttons
-    /// named in steps one after another ("#n" chooses finger n) whenever the form is not waiting for
-    /// a scan, reads and closes every message box into messages, and closes the form when nothing
-    /// is left to do.
+    /// named in steps one after another ("#n" chooses finger n, "a|b" presses a and b at once) whenever
+    /// the form is not waiting for a scan, reads and closes every message box into messages, and closes
+    /// the form when nothing is left to do.
     /// </summary>
     private string AsUser(Func<string> call, params string[] steps)
     {
@@ -96,7 +96,7 @@ public class FingerTests : IDisposable
             {
                 string step = steps[next++];
                 if (step.StartsWith("#")) All<ComboBox>(finger).Single().SelectedIndex = int.Parse(step.Substring(1));
-                else finger.BeginInvoke(new Action(All<Button>(finger).Single(b => b.Text.Trim() == step).PerformClick));   // not inside Tick: Mono holds the timer while it runs
+                else finger.BeginInvoke(new Action(() => { foreach (string name in step.Split('|')) All<Button>(finger).Single(b => b.Text.Trim() == name).PerformClick(); }));   // not inside Tick: Mono holds the timer while it runs
             }
             else if (++idle > 3) finger.Close();
         };
@@ -168,8 +168,8 @@ public class FingerTests : IDisposable
         byte[] admins = LayFinger();
         Enrol(1);
         LayFinger();
-        AsUser(() => boundAsync.FingerSign(1));
-        Assert.Equal(new[] { "验证失败,请重新输入指纹" }, messages);
+        AsUser(() => boundAsync.FingerSign(1), "开始登记|开始登记");   // one more scan than the one on opening: one more failure
+        Assert.Equal(new[] { "验证失败,请重新输入指纹", "验证失败,请重新输入指纹" }, messages);
 
         File.WriteAllBytes(FingerFile, admins);
         Enrol(2);
@@ -192,5 +192,28 @@ public class FingerTests : IDisposable
         Assert.Equal(new[] { "指纹验证成功", "已成功存储。" }, messages);
         var prints = PrintsOf(1);
         Assert.Equal(prints.Single(p => (int)p["Type"] == 1)["Finger"], prints.Single(p => (int)p["Type"] == 5)["Finger"]);
+    }
+
+    /// <summary>A second press of 开始登记 while a scan runs starts no second scan: one sign-in, one record.</summary>
+    [Theory, InlineData(1), InlineData(4)]
+    public void PressingBeginTwiceSignsInOnce(int fingerType)
+    {
+        UseReader(fingerType);
+        LayFinger();
+        Enrol(1);
+        int before = BzAjax.RequestApi<JArray>("/Retail/PharmacistSign/GetList", "").Count;
+        AsUser(() => boundAsync.FingerSign(1), "开始登记|开始登记");
+        Assert.Equal(new[] { "签到成功" }, messages);
+        Assert.Equal(before + 1, BzAjax.RequestApi<JArray>("/Retail/PharmacistSign/GetList", "").Count);
+    }
+
+    /// <summary>清空 while the three scans run does not let 开始登记 start a second run on the reader.</summary>
+    [Theory, InlineData(0), InlineData(1), InlineData(4)]
+    public void ClearingDuringTheScansStartsNoSecondRun(int fingerType)
+    {
+        UseReader(fingerType);
+        LayFinger();
+        Enrol(1, "开始登记|清空|开始登记", "验证", "保存");
+        Assert.Equal(new[] { "正在输入过程中，请勿重复操作", "指纹验证成功", "已成功存储。" }, messages);
     }
 }

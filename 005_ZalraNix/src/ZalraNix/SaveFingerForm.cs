@@ -60,6 +60,8 @@ namespace ZalraNix
             PictureBox[] ps = { P1, P2, P3 };
             Label[] ls = { L1, L2, L3 };
             string[] next = { "请扫描第二个样本的指纹", "请扫描第三个样本的指纹", "请点击验证" };
+            foreach (var p in ps)
+                p.Tag = null;
             L1.Text = "扫描指纹";
             LblMsg.Text = "请扫描第一个样本的指纹";
             for (int i = 0; i < 3; i++)
@@ -67,6 +69,7 @@ namespace ZalraNix
                 var c = await Task.Run(() => Scan());
                 if (IsDisposed)
                     return;
+                ps[i].Image?.Dispose();
                 ps[i].Image = c.img;
                 ps[i].Tag = c.pimg;
                 if (!string.IsNullOrEmpty(c.pimg))
@@ -80,6 +83,7 @@ namespace ZalraNix
                 {
                     ls[i].Text = "失败";
                     LblMsg.Text = "请点击清空,并重新开始验证";
+                    break;
                 }
             }
             IsCheckIng = false;
@@ -111,7 +115,6 @@ namespace ZalraNix
 
         private void btnClearFinger_Click(object sender, EventArgs e)
         {
-            IsCheckIng = false;
             foreach (var p in new[] { P1, P2, P3 })
             {
                 p.Image = Properties.Resources.b_swipe;

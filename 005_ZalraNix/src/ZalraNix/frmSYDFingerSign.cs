@@ -72,7 +72,8 @@ namespace ZalraNix
                 }
                 string filepath = path + DateTime.Now.ToString("yyyyMMddHHmmss")+BzNumber.GenerateRandom(8)+ ".bmp";
               m.pimg=  BzSHYFinger.FU_GetImage(filepath);
-                m.img = Image.FromFile(Path.GetFullPath(filepath));
+                if (File.Exists(filepath))
+                    m.img = Image.FromStream(new MemoryStream(File.ReadAllBytes(Path.GetFullPath(filepath))));
                 return m;
             });
         }
@@ -80,6 +81,7 @@ namespace ZalraNix
         private void btnBegin_Click(object sender, EventArgs e)
         {
             IsCheck = false;
+            btnBegin.Enabled = false;
             label1.Text = "等待指纹输入";
             DoGetImg();
         }
@@ -87,7 +89,9 @@ namespace ZalraNix
        async void DoGetImg()
         {
            FingerVo img= await GetImg();
+            btnBegin.Enabled = true;
             label1.Text = "设备已打开";
+            P3.Image?.Dispose();
             P3.Image = img.img;
             if (string.IsNullOrEmpty(img.pimg))
             {

@@ -29,7 +29,8 @@ namespace ZalraNix
             }
             string filepath = path + DateTime.Now.ToString("yyyyMMddHHmmss") + Helper.BzNumber.GenerateRandom(8) + ".bmp";
             m.pimg = BzSHYFinger.FU_GetImage(filepath);
-            m.img = Image.FromFile(Path.GetFullPath(filepath));
+            if (File.Exists(filepath))
+                m.img = Image.FromStream(new MemoryStream(File.ReadAllBytes(Path.GetFullPath(filepath))));
             return m;
         }
 

@@ -59,7 +59,7 @@ namespace ZalraNix
         {
             int ret = zkfperrdef.ZKFP_ERR_OK;
             bool b;
-            if (zkfp2.Init() == zkfperrdef.ZKFP_ERR_OK)
+            if ((ret = zkfp2.Init()) == zkfperrdef.ZKFP_ERR_OK)
             {
                 int nCount = zkfp2.GetDeviceCount();
                 if (nCount > 0)
@@ -228,6 +228,8 @@ namespace ZalraNix
         private void btnBegin_Click(object sender, EventArgs e)
         {
             IsCheck = false;
+            IsSuccess = false;
+            btnBegin.Enabled = false;
             label1.Text = "等待指纹输入";
             DoGetImg();
          
@@ -236,12 +238,14 @@ namespace ZalraNix
         async void DoGetImg()
         {
             FingerVo img=await GetImg();
+            btnBegin.Enabled = true;
             label1.Text = "设备已打开";
             if (!IsSuccess)
             {
                 BzMsg.ShowMsg("指纹录入失败");
                 return;
             }
+            P3.Image?.Dispose();
             P3.Image = img.img;
             if (TypeID == 0)
             {//单签看谁的指纹

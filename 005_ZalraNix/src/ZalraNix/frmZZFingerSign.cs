@@ -70,7 +70,10 @@ namespace ZalraNix
 
         async void DoGetImg()
         {
+            btnBegin.Enabled = false;
           FingerVo img= await GetImg();
+            btnBegin.Enabled = true;
+            P3.Image?.Dispose();
             P3.Image = img.img;
             label1.Text = "设备已打开";
             if (string.IsNullOrEmpty(img.pimg))

@@ -74,10 +74,12 @@ namespace ZalraNix
                 // Clears any earlier template, so Save is refused until the new samples have been
                 // verified.
                 FingerTz = "";
+                P1.Tag = P2.Tag = P3.Tag = null;
                 IsCheckIng = true;
                 L1.Text = "扫描指纹";
                 LblMsg.Text = "请扫描第一个样本的指纹";
                 var c = await GetImg();
+                P1.Image?.Dispose();
                 P1.Image = c.img;
                 if (!string.IsNullOrEmpty(c.pimg))
                 {
@@ -90,8 +92,11 @@ namespace ZalraNix
                 {
                     L1.Text = "失败";
                     LblMsg.Text = "请点击清空,并重新开始验证";
+                    IsCheckIng = false;
+                    return;
                 }
                 c = await GetImg();
+                P2.Image?.Dispose();
                 P2.Image = c.img;
                 if (!string.IsNullOrEmpty(c.pimg))
                 {
@@ -104,8 +109,11 @@ namespace ZalraNix
                 {
                     L2.Text = "失败";
                     LblMsg.Text = "请点击清空,并重新开始验证";
+                    IsCheckIng = false;
+                    return;
                 }
                 c = await GetImg();
+                P3.Image?.Dispose();
                 P3.Image = c.img;
                 if (!string.IsNullOrEmpty(c.pimg))
                 {
@@ -177,13 +185,13 @@ namespace ZalraNix
 
         private void btnClearFinger_Click(object sender, EventArgs e)
         {
-            IsCheckIng = false;
             P1.Image = Properties.Resources.b_swipe;
             P2.Image = Properties.Resources.b_swipe;
             P3.Image = Properties.Resources.b_swipe;
             L1.Text = "";
             L2.Text = "";
             L3.Text = "";
+            P1.Tag = P2.Tag = P3.Tag = null;
             FingerTz = "";
         }
 
