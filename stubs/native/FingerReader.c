@@ -7,12 +7,15 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <unistd.h>
 
 #define FINGER_FILE "finger.bmp"
 
-/* Reads the finger on the reader; returns its bytes (malloc'd) or NULL when there is none. */
+/* Reads the finger on the reader; returns its bytes (malloc'd) or NULL when there is none. Like a
+ * reader's capture, it takes a tenth of a second. */
 static unsigned char *read_finger(long *len)
 {
+    usleep(100000);
     FILE *f = fopen(FINGER_FILE, "rb");
     if (!f) return NULL;
     fseek(f, 0, SEEK_END);
