@@ -142,7 +142,7 @@ public class FingerTests : IDisposable
         Assert.Equal(new[] { "签退成功" }, messages);
         var records = BzAjax.RequestApi<JArray>("/Retail/PharmacistSign/GetList", "");
         Assert.Equal(new[] { 1, 2 }, records.Skip(records.Count - 2).Select(r => (int)r["Type"]));
-        Assert.Equal(fingerType == 1 ? "" : "1", AsUser(() => boundAsync.FingerSign(0), begin));   // the SYD form only checks the logged-in user
+        Assert.Equal("1", AsUser(() => boundAsync.FingerSign(0), begin));
     }
 
     [Theory, InlineData(0), InlineData(1), InlineData(4)]
@@ -213,7 +213,7 @@ public class FingerTests : IDisposable
     {
         UseReader(fingerType);
         LayFinger();
-        Enrol(1, "开始登记|清空|开始登记", "验证", "保存");
+        Enrol(1, "开始登记|清空|开始登记", "清空", "开始登记", "验证", "保存");
         Assert.Equal(new[] { "正在输入过程中，请勿重复操作", "指纹验证成功", "已成功存储。" }, messages);
     }
 }

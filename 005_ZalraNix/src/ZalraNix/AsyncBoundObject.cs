@@ -242,6 +242,7 @@ namespace ZalraNix
                     frmSYDFingerSign.TypeID = Type;
                     frmSYDFingerSign.StartPosition = FormStartPosition.CenterScreen;
                     frmSYDFingerSign.ShowDialog();
+                    UserId = frmSYDFingerSign.UserId.ToString();
                 }
                 else if (FingerType == 2)
                 {

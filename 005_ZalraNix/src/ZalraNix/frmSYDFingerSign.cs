@@ -20,6 +20,7 @@ namespace ZalraNix
     public class frmSYDFingerSign : BaseForm
     {
         public bool IsCheck;
+        public int UserId { get; set; }
 
         private IContainer components;
         internal PictureBox P3;
@@ -130,6 +131,7 @@ namespace ZalraNix
                         BzMsg.ShowMsg("签退成功");
                         break;
                 }
+                UserId = list[0].UserId;
                 IsCheck = true;
                 Close();
             }
