@@ -160,10 +160,7 @@ public class BridgeTests
     [Fact]
     public void HttpSendWithAKeySendsTheKey()
     {
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
+        string url = "http://127.0.0.1:" + ServerFixture.FreePort() + "/";
         var listener = new HttpListener();
         listener.Prefixes.Add(url);
         listener.Start();

@@ -28,10 +28,7 @@ public sealed class ServerFixture : IDisposable
 
     public ServerFixture()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = FreePort();
         BaseUrl = "http://127.0.0.1:" + port;
         string serverDir = Path.Combine(Root, "stubs", "Server", "bin", "Debug", "net48");
         DataDir = Path.Combine(Path.GetTempPath(), "standin-" + port);
@@ -49,6 +46,16 @@ public sealed class ServerFixture : IDisposable
             catch (SocketException) { Thread.Sleep(100); }
         }
         DalriZa.BzAjax.ApiUrl = BaseUrl;
+    }
+
+    /// <summary>A loopback port that is free now.</summary>
+    public static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
     }
 
     private static void Copy(string from, string to)
