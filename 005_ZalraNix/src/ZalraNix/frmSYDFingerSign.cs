@@ -74,7 +74,7 @@ namespace ZalraNix
                 string filepath = path + DateTime.Now.ToString("yyyyMMddHHmmss")+BzNumber.GenerateRandom(8)+ ".bmp";
               m.pimg=  BzSHYFinger.FU_GetImage(filepath);
                 if (File.Exists(filepath))
-                    m.img = Image.FromStream(new MemoryStream(File.ReadAllBytes(Path.GetFullPath(filepath))));
+                    m.img = Image.FromStream(new MemoryStream(File.ReadAllBytes(filepath)));
                 return m;
             });
         }
