@@ -20,42 +20,42 @@ namespace AxLorvoNo
 
     public virtual void OnPaint()
     {
-      this.parent.RaiseOnOnPaint((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnPaint(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnActivate()
     {
-      this.parent.RaiseOnOnActivate((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnActivate(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnClick()
     {
-      this.parent.RaiseOnOnClick((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnClick(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnCreate()
     {
-      this.parent.RaiseOnOnCreate((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnCreate(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnDblClick()
     {
-      this.parent.RaiseOnOnDblClick((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnDblClick(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnDestroy()
     {
-      this.parent.RaiseOnOnDestroy((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnDestroy(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnDeactivate()
     {
-      this.parent.RaiseOnOnDeactivate((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnDeactivate(this.parent, EventArgs.Empty);
     }
 
     public virtual void OnMouseLeave()
     {
-      this.parent.RaiseOnOnMouseLeave((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnMouseLeave(this.parent, EventArgs.Empty);
     }
 
     /// <summary>
@@ -64,13 +64,13 @@ namespace AxLorvoNo
     public virtual void OnKeyPress(ref short Key)
     {
       IFingerXEvents_OnKeyPressEvent e = new IFingerXEvents_OnKeyPressEvent(Key);
-      this.parent.RaiseOnOnKeyPress((object) this.parent, e);
+      this.parent.RaiseOnOnKeyPress(this.parent, e);
       Key = e.key;
     }
 
     public virtual void OnMouseEnter()
     {
-      this.parent.RaiseOnOnMouseEnter((object) this.parent, EventArgs.Empty);
+      this.parent.RaiseOnOnMouseEnter(this.parent, EventArgs.Empty);
     }
   }
 
