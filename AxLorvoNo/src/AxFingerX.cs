@@ -180,7 +180,7 @@ namespace AxLorvoNo
         // then, for example while the designer sets up the form, it falls back to the wrapper's
         // own font instead of throwing like the other properties do.
         if (this.ocx != null && this.PropsValid())
-          return AxHost.GetFontFromIFont((object) this.ocx.Font);
+          return AxHost.GetFontFromIFont(this.ocx.Font);
         return base.Font;
       }
       set
@@ -188,7 +188,7 @@ namespace AxLorvoNo
         // The IFontDisp is built from the value before base.Font is assigned. That way the base
         // setter's own change handling has already run when the control receives the font. The
         // control only receives it when ocx exists; otherwise only the wrapper keeps the font.
-        stdole.IFontDisp ifontDisp = (stdole.IFontDisp) AxHost.GetIFontFromFont((Font) value);
+        stdole.IFontDisp ifontDisp = (stdole.IFontDisp) AxHost.GetIFontFromFont(value);
         base.Font = value;
         if (this.ocx != null)
           this.ocx.let_Font(ifontDisp);
