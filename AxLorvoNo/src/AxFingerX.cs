@@ -1120,7 +1120,7 @@ namespace AxLorvoNo
         // The cookie connects the multicaster to the control's IFingerXEvents connection point. If
         // this throws, the exception is dropped and cookie stays null, so no Raise* method is
         // reached and handlers added through the events are never called.
-        this.cookie = new ConnectionPointCookie((object) this.ocx, (object) this.eventMulticaster, typeof (IFingerXEvents));
+        this.cookie = new ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof (IFingerXEvents));
       }
       catch (Exception)
       {
