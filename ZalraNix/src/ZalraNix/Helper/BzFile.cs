@@ -90,36 +90,36 @@ namespace ZalraNix.Helper
             if (delSubDir)
             {
                 DirectoryInfo di = new DirectoryInfo(TargetDir);
-                DirectoryInfo[] directionthreads = di.GetDirectories();
-                foreach (var dicf in directionthreads)
+                DirectoryInfo[] subDirs = di.GetDirectories();
+                foreach (var subDir in subDirs)
                 {
-                    DeleteDirectoryFiles(dicf.FullName, true);
+                    DeleteDirectoryFiles(subDir.FullName, true);
                     // The recursive call has already emptied this folder, so the non-recursive
                     // Delete succeeds.
-                    dicf.Delete();
+                    subDir.Delete();
                 }
             }
         }
         //读取Txt
         public static string ReadTxtFile(string FilePath)
         {
-            string str12 = "";
-            using (var stream2 = new FileStream(FilePath, FileMode.Open))
+            string result = "";
+            using (var stream = new FileStream(FilePath, FileMode.Open))
             {
-                using (var reader3 = new StreamReader(stream2, System.Text.Encoding.UTF8))
+                using (var reader = new StreamReader(stream, System.Text.Encoding.UTF8))
                 {
                     string readText = string.Empty;
-                    while (!reader3.EndOfStream)
+                    while (!reader.EndOfStream)
                     {
                         // Every line, including the last, gets "\r\n", so "\n"-separated input
                         // comes back with Windows line endings and a trailing newline.
-                        readText = readText + reader3.ReadLine() + "\r\n";
-                        str12 = readText;
+                        readText = readText + reader.ReadLine() + "\r\n";
+                        result = readText;
                     }
                 }
             }
             // An empty file yields "".
-            return str12;
+            return result;
         }
 
         //把字符串写入文件 WriteStr
