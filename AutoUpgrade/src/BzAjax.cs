@@ -33,9 +33,9 @@ namespace AutoUpgrade
       {
         client.Headers[HttpRequestHeader.ContentType] = "application/json";
         client.Headers[HttpRequestHeader.Accept] = "application/json";
-        byte[] array = Encoding.UTF8.GetBytes(postData);
-        byte[] reqData = client.UploadData(url, "POST", array);
-        string respData = Encoding.UTF8.GetString(reqData, 0, reqData.Length);
+        byte[] postBytes = Encoding.UTF8.GetBytes(postData);
+        byte[] respBytes = client.UploadData(url, "POST", postBytes);
+        string respData = Encoding.UTF8.GetString(respBytes, 0, respBytes.Length);
         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
         JavaScriptSerializer jss = new JavaScriptSerializer();
         Dictionary<string, object> d = (Dictionary<string, object>)jss.DeserializeObject(respData);
@@ -53,9 +53,9 @@ namespace AutoUpgrade
       {
         client.Headers[HttpRequestHeader.ContentType] = "application/json";
         client.Headers[HttpRequestHeader.Accept] = "application/json";
-        byte[] array = Encoding.UTF8.GetBytes(postData);
-        byte[] reqData = client.UploadData(Url, "POST", array);
-        string respData = Encoding.UTF8.GetString(reqData, 0, reqData.Length);
+        byte[] postBytes = Encoding.UTF8.GetBytes(postData);
+        byte[] respBytes = client.UploadData(Url, "POST", postBytes);
+        string respData = Encoding.UTF8.GetString(respBytes, 0, respBytes.Length);
         return respData;
       }
     }
