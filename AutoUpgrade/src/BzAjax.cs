@@ -55,8 +55,7 @@ namespace AutoUpgrade
         client.Headers[HttpRequestHeader.Accept] = "application/json";
         byte[] postBytes = Encoding.UTF8.GetBytes(postData);
         byte[] respBytes = client.UploadData(Url, "POST", postBytes);
-        string respData = Encoding.UTF8.GetString(respBytes, 0, respBytes.Length);
-        return respData;
+        return Encoding.UTF8.GetString(respBytes, 0, respBytes.Length);
       }
     }
   }

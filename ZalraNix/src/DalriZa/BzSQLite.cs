@@ -157,8 +157,7 @@ namespace DalriZa
                 try
                 {
                     connection.Open();
-                    int rows = cmd.ExecuteNonQuery();
-                    return rows;
+                    return cmd.ExecuteNonQuery();
                 }
                 catch (SQLiteException E)
                 {
@@ -181,8 +180,7 @@ namespace DalriZa
                 try
                 {
                     connection.Open();
-                    int rows = cmd.ExecuteNonQuery();
-                    return rows;
+                    return cmd.ExecuteNonQuery();
                 }
                 catch (SQLiteException E)
                 {
