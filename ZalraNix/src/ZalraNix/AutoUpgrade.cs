@@ -45,16 +45,16 @@ namespace ZalraNix
                 return;//没有配置升级接口默认不升级
             }
 
-            string json = Application.StartupPath + "\\WebConfig.json";
-            if (!File.Exists(json))
+            string webConfigFile = Application.StartupPath + "\\WebConfig.json";
+            if (!File.Exists(webConfigFile))
             {
-                File.Create(json).Close();
-                JObject obj = new JObject();
-                obj.Add("AppWebId", 0);
-                obj.Add("AppCode", AppCode);
-                DalriZa.JSONHelper.WriteJson(json, obj);
+                File.Create(webConfigFile).Close();
+                JObject webConfig = new JObject();
+                webConfig.Add("AppWebId", 0);
+                webConfig.Add("AppCode", AppCode);
+                DalriZa.JSONHelper.WriteJson(webConfigFile, webConfig);
             }
-            JObject joRead = DalriZa.JSONHelper.ReadJson(json);
+            JObject joRead = DalriZa.JSONHelper.ReadJson(webConfigFile);
             joRead["AppCode"] = AppCode;
             if (AppWebId == -1)
             {
@@ -96,7 +96,7 @@ namespace ZalraNix
 
                         Finish();
 
-                        DalriZa.JSONHelper.WriteJson(json, job);
+                        DalriZa.JSONHelper.WriteJson(webConfigFile, job);
 
                         if (AppWebId == -1)
                         {
@@ -110,7 +110,7 @@ namespace ZalraNix
                 {
                     JObject job = new JObject();
                     job.Add("AppWebId", dataJson.WebVersion.AppWebId);
-                    DalriZa.JSONHelper.WriteJson(json, job);
+                    DalriZa.JSONHelper.WriteJson(webConfigFile, job);
                 }
             }
 
