@@ -580,8 +580,7 @@ namespace ZalraNix
 
         public string GetSingle(string sql)
         {
-            object Single = DalriZa.BzSQLite.GetSingle(sql);
-            return Convert.ToString(Single);
+            return Convert.ToString(DalriZa.BzSQLite.GetSingle(sql));
         }
 
         public int ExecuteSql(string sql)

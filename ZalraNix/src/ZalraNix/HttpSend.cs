@@ -96,8 +96,7 @@ namespace ZalraNix
         {
             var webRequest = WebRequest.CreateHttp($"{url}");
             webRequest.Method = "GET";
-            var responseStream = webRequest.GetResponse().GetResponseStream();
-            return responseStream;
+            return webRequest.GetResponse().GetResponseStream();
         }
     }
 }

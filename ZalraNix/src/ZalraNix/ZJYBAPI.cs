@@ -70,9 +70,7 @@ namespace ZalraNix
                 // Uniqueness holds only within one process, since the counter is static and resets
                 // to 0 on each start. The lock keeps concurrent callers from reading the same
                 // Listnum.
-                string uniqueCode = date.ToString("yyyyMMddHHmmss") + Listnum.ToString().PadLeft(4, '0');
-
-                return uniqueCode;
+                return date.ToString("yyyyMMddHHmmss") + Listnum.ToString().PadLeft(4, '0');
             }
         }
 
