@@ -50,7 +50,7 @@ namespace ZalraNix
         /// <returns></returns>
         public bool OnPreKeyEvent(IWebBrowser browserControl, IBrowser browser, KeyType type, int windowsKeyCode, int nativeKeyCode, CefEventFlags modifiers, bool isSystemKey, ref bool isKeyboardShortcut)
         {
-            if (windowsKeyCode == 112 && nativeKeyCode == 3866625 && type == KeyType.RawKeyDown)
+            if (windowsKeyCode == (int)Keys.F1 && nativeKeyCode == 3866625 && type == KeyType.RawKeyDown)
             {
                 if (BzTime.DateDiff(KeyTime.LastTime, DateTime.Now).TotalSeconds > 1)
                 {
@@ -63,7 +63,7 @@ namespace ZalraNix
                     KeyTime.LastTime = DateTime.Now;
                 }
             }
-            else if (windowsKeyCode == 113 && nativeKeyCode == 3932161 && type == KeyType.RawKeyDown)
+            else if (windowsKeyCode == (int)Keys.F2 && nativeKeyCode == 3932161 && type == KeyType.RawKeyDown)
             {
                 UISync.Execute(() =>
                 {
@@ -76,7 +76,7 @@ namespace ZalraNix
                     }
                 });
             }
-            else if (windowsKeyCode == 114 && nativeKeyCode == 3997697 && type == KeyType.RawKeyDown)
+            else if (windowsKeyCode == (int)Keys.F3 && nativeKeyCode == 3997697 && type == KeyType.RawKeyDown)
             {
                 UISync.Execute(() =>
                 {
@@ -86,7 +86,7 @@ namespace ZalraNix
                 });
 
             }
-            else if (windowsKeyCode == 115 && nativeKeyCode == 4063233 && type == KeyType.RawKeyDown)
+            else if (windowsKeyCode == (int)Keys.F4 && nativeKeyCode == 4063233 && type == KeyType.RawKeyDown)
             {
                 UISync.Execute(() =>
                 {
@@ -95,7 +95,7 @@ namespace ZalraNix
                     frm.ShowDialog();
                 });
             }
-            else if (windowsKeyCode == 117 && nativeKeyCode == 4194305 && type == KeyType.RawKeyDown)
+            else if (windowsKeyCode == (int)Keys.F6 && nativeKeyCode == 4194305 && type == KeyType.RawKeyDown)
             {
                 UISync.Execute(() =>
                 {

@@ -91,7 +91,7 @@ namespace ZalraNix
                 MessageBox.Show("当前大小" + (ZoomSize * 100).ToString() + "%", "和烽软件提示");
             }
             //查找
-            else if ((int)commandId == 130)
+            else if (commandId == CefMenuCommand.Find)
             {
                 UISync.Execute(() =>
                 {
