@@ -152,8 +152,8 @@ namespace ZalraNix
                 System.Text.Encoding.Default.GetBytes(FingerTz);
                 JObject jo = new JObject();
                 jo.Add("Id", 0);
-                var BzGetApi = DalriZa.BzAjax.RequestApi<List<UserFingerVo>>("/Retail/User/GetUserFingerList", jo.ToString());
-                foreach (var item in BzGetApi)
+                var list = DalriZa.BzAjax.RequestApi<List<UserFingerVo>>("/Retail/User/GetUserFingerList", jo.ToString());
+                foreach (var item in list)
                 {
                     // The user's own stored prints are skipped, so re-registering the same finger
                     // is not reported as a duplicate.
