@@ -69,7 +69,7 @@ namespace ZalraNix
 			{
 				return;
 			}
-			foreach (FilterInfo item in (System.Collections.CollectionBase)infoCollection)
+			foreach (FilterInfo item in infoCollection)
 			{
 				this.SelectDevs.Items.Add(item.Name);
 			}
