@@ -115,9 +115,9 @@ namespace ZalraNix
 
             try
             {
-                foreach (DeviceInfo _DeviceInfo in camera.GetCameras())
+                foreach (DeviceInfo device in camera.GetCameras())
                 {
-                    this.SelectDevs.Items.Add(_DeviceInfo);
+                    this.SelectDevs.Items.Add(device);
                 }
                 //加载事件
                 camera.NewFrameEvent += new WebCamera.NewFrameEventHandler(camera_NewFrameEvent);
@@ -251,9 +251,9 @@ namespace ZalraNix
                 _DeviceInfo = (DeviceInfo)(this.SelectDevs.SelectedItem);
                 //-----------加载分辨率
                 DeviceCapabilityInfo[] _DeviceCapabilityInfoArr = camera.GetDeviceCapability(_DeviceInfo);
-                foreach (DeviceCapabilityInfo _DeviceCapabilityInfo in _DeviceCapabilityInfoArr)
+                foreach (DeviceCapabilityInfo capability in _DeviceCapabilityInfoArr)
                 {
-                    SelectRess.Items.Add(_DeviceCapabilityInfo);
+                    SelectRess.Items.Add(capability);
                 }
                 var config = JSONHelper.ReadJson(Application.StartupPath + "\\Config\\ImportData.json");
                 if (config.Property("ShootingIndex") == null)
