@@ -1,4 +1,4 @@
-// Stand-in server: the upgrade service. Answers the upgrade check of HFUpgrade (006) and ZalraNix (005)
+// Stand-in server: the upgrade service. Answers the upgrade check of HFUpgrade and ZalraNix
 // from the packages held in data/upgrade/<AppCode>/, and serves each package as a zip built from its folder:
 //   app.json          {"AppFileName","Content","UpgradeDetailUrl","LimitType"} (UpgradeDetailUrl "/x" = a file of data/files/)
 //   app/<Version>/    a program package (the newest Version is offered; zip without password)

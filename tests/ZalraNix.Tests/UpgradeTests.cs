@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Xunit;
 
 /// <summary>
-/// HFUpgrade (006) as its Program starts it, against the stand-in server. The test app "Probe" has the
+/// HFUpgrade as its Program starts it, against the stand-in server. The test app "Probe" has the
 /// program package 1.0.0.1 (probe.txt) and AppFileName UpgradeProbe: a script that notes its start in probe.log.
 /// </summary>
 [Collection("server")]
