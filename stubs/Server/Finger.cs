@@ -43,9 +43,9 @@ namespace StandInServer
             Route("/Retail/PharmacistSign/Insert", (ctx, body) =>
             {
                 if (!SignedUser(ctx, out var user)) return;
-                var o = JObject.Parse(body);
+                var posted = JObject.Parse(body);
                 lock (SignRecords)
-                    SignRecords.Add(new JObject { ["UserId"] = user["Id"], ["Type"] = o["Type"], ["Finger"] = o["Finger"], ["Time"] = DateTime.Now });
+                    SignRecords.Add(new JObject { ["UserId"] = user["Id"], ["Type"] = posted["Type"], ["Finger"] = posted["Finger"], ["Time"] = DateTime.Now });
                 Ok(ctx, 1);
             });
             // The signed user's sign records, oldest first.
