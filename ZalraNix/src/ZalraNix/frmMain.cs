@@ -249,7 +249,7 @@ namespace ZalraNix
 
         private void frmMain_KeyDown(object sender, KeyEventArgs e)
         {
-            #region 에 환경변경
+            #region 环境变更
             if (e.KeyCode == Keys.F4)
             {
                 frmInstallConfig frm = new frmInstallConfig();
@@ -257,7 +257,7 @@ namespace ZalraNix
                 frm.ShowDialog();
             }
             #endregion
-            #region 에 配置목록
+            #region 配置列表
             if (e.KeyCode == Keys.F6)
             {
                 string path = Application.StartupPath + "/ElbeLor/ElbeLor.exe";
@@ -297,7 +297,7 @@ namespace ZalraNix
                 }
             }
             #endregion
-            #region 에工具栏
+            #region 工具栏
             if (e.KeyCode == Keys.F3)
             {
                 frmToolPanel frm = new frmToolPanel();
